@@ -1,0 +1,10 @@
+using UnityEngine;
+using strange.extensions.mediation.impl;
+using strange.extensions.promises.impl;
+
+/// <summary>
+/// Mediator for the debug screen. It adds no behaviour of its own.
+/// </summary>
+public class DebugMediator: EventMediator {
+    public DebugMediator() {}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using strange.extensions.promises.impl;
+
+
+using strange.extensions.mediation.impl;
+
+public class DebugView: View {
+	public DebugView() {}
+    
+    /// <summary>
+    /// Deletes every saved PlayerPrefs key for the app, not just debug ones.
+    /// </summary>
+    public void ClearPlayerPrefs() {
+        PlayerPrefs.DeleteAll();
+    }
+}
