@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using strange.extensions.mediation.impl;
 using DG.Tweening;
-using Crews.Bedtime;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using strange.extensions.promises.impl;
 
 /// <summary>
 /// Mediator for the debug screen. It adds no behaviour of its own.

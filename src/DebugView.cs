@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.promises.impl;
 
 
 using strange.extensions.mediation.impl;

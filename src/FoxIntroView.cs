@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.promises.impl;
 using UnityEngine.UI;
 using strange.extensions.mediation.impl;
 using UnityEngine.SceneManagement;

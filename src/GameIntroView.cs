@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.promises.impl;
 using UnityEngine.UI;
 using strange.extensions.mediation.impl;
 using UnityEngine.SceneManagement;
-using Crews.Bedtime;
 
 public class GameIntroView : View {
     AsyncOperation homeLoading;
