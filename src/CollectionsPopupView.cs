@@ -89,8 +89,8 @@ public class CollectionsPopupView : View
         }
         else
         {
-            // A plain open starts on the second room in the list, which needs at least two rooms.
-            _currentRoomId = 1;
+            // A plain open starts on the first room in the list.
+            _currentRoomId = 0;
             InitContent(string.Empty);
         }
     }

@@ -41,7 +41,7 @@ public class FireMissionLocation : MissionLocation
             i.Add(j);
         }
 
-        i.Shuffle();
+        ListExtensions.Shuffle(i);
 
         // The int Range excludes the maximum, so with the defaults 2..4 fires burn, never 5. It
         // also assumes amountFiresActiveMin is no larger than fires.Length, or GetRange fails.

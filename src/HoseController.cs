@@ -74,8 +74,8 @@ public class HoseController : MonoBehaviour
 
     void Update()
     {
-        // && binds tighter than ||.
-        if (_shouldFollow && follower.position.x != 0f || follower.position.x != 0f)
+        // Follows only while following is on and the follower has a position.
+        if (_shouldFollow && (follower.position.x != 0f || follower.position.y != 0f))
         {
             var speed = interpolation.GetValue(
                 follower.position.x, follower.position.y, 0);

@@ -80,7 +80,7 @@ public class MissionMediator : EventMediator {
             availableLocations = locations;
         }
 
-        availableLocations.Shuffle();
+        ListExtensions.Shuffle(availableLocations);
 
         // Still empty only when the scene has no locations at all. _selectedLocation then stays
         // null and later view calls would fail.

@@ -1,0 +1,42 @@
+// Starts the game in the engine stand-in and walks it like a player: boot, Home, the house alert,
+// the truck mission and back to the house. Every step shows in the log.
+using strange.extensions.context.impl;
+using UnityEngine;
+
+public static class Program {
+
+    public static int Main() {
+        // A player who has done the house tutorial: Start opens the house.
+        UserState user = new UserState();
+        user.AddProgressMarker("tuth0f");
+        user.Save();
+
+        Scenes.Boot();
+        Step("Home", Player.WaitFor(() => Player.IsLoaded("04_Home") && !Player.IsLoaded("02_FoxIntro"), 10f));
+
+        Player.Press("Start");
+        Step("House", Player.WaitFor(() => Player.IsLoaded("05_House") && !Player.IsLoaded("04_Home"), 5f));
+
+        House house = MVCSContext.firstContext.injectionBinder.GetInstance<House>();
+        Engine.Run(4f);
+        Player.Tap("BossTouch");
+        Step("Alert", Player.WaitFor(() => house.state == House.State.Alert, 10f));
+
+        Engine.Run(1f);
+        foreach (string room in new[] { "kitchen", "gym", "truck" }) {
+            Player.Tap("Staff_" + room);
+        }
+        Step("Mission", Player.WaitFor(() => Player.IsLoaded("Mission_Truck_City") && !Player.IsLoaded("05_House"), 30f));
+
+        MissionWalk.Truck();
+        Step("Back home", Player.WaitFor(() => Player.IsLoaded("05_House") && !Player.IsLoaded("Mission_Truck_City"), 10f));
+        return Engine.errors.Count == 0 ? 0 : 1;
+    }
+
+    private static void Step(string name, bool reached) {
+        Debug.Log(reached ? "[Walk] Reached " + name : "[Walk] Did not reach " + name);
+        if (!reached) {
+            System.Environment.Exit(1);
+        }
+    }
+}

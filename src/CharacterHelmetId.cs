@@ -1,0 +1,7 @@
+public enum CharacterHelmetId {
+    None,
+    Default,
+    Bronze,
+    Silver,
+    Gold
+}

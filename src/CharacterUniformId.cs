@@ -1,0 +1,6 @@
+public enum CharacterUniformId {
+    None,
+    Uniform1,
+    Uniform2,
+    Uniform3
+}

@@ -1,0 +1,7 @@
+public enum MissionTypeId {
+    ExtinguishFire,
+    RescueCat,
+    HeliFireFighting,
+    HeliFireFightingTree,
+    BoatFireFighting
+}

@@ -1,0 +1,3 @@
+public enum UIEventId {
+    UI_SCREENS_SHOW
+}
