@@ -107,9 +107,9 @@ public static partial class Scenes {
     /// buy button.
     /// </summary>
     public static IAPPopupView Shop() {
-        GameObject root = Inactive("Shop");
+        GameObject root = Inactive("ShopPopup");
         IAPPopupView view = root.With<IAPPopupView>();
-        view.content = Obj("Content", root);
+        view.content = Obj("ShopContent", root);
         view.failureMessage = Obj("Failure", view.content);
         view.restoreButton = Obj("Restore", view.content).With<Button>();
         List<IAPPackageView> packages = new List<IAPPackageView>();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
@@ -12,7 +13,13 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable {
 
+    /// <summary>
+    /// What the game printed: its log, sounds included.
+    /// </summary>
+    protected readonly StringWriter log = new StringWriter();
+
     protected GameTest() {
+        Console.SetOut(log);
         Engine.Reset();
         Singleton.ResetAll();
         Scenes.Install();
@@ -29,6 +36,20 @@ public abstract class GameTest : IDisposable {
         Scenes.Boot();
         Engine.Run(1f);
         Assert.True(Player.IsLoaded("04_Home"));
+    }
+
+    /// <summary>
+    /// Boots a player past the house tutorial and presses Start: the house opens.
+    /// </summary>
+    protected void BootToHouse(Action<UserState> change = null) {
+        SaveUser(user => {
+            user.AddProgressMarker("tuth0f");
+            change?.Invoke(user);
+        });
+        BootToHome();
+        Player.Press("Start");
+        Engine.Run(1f);
+        Assert.True(Player.IsLoaded("05_House"));
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ namespace Spine.Unity {
                                 slotIndex = slots.Count;
                                 slots[slotName] = slotIndex;
                             }
-                            skin.Attachments[new Skin.AttachmentKeyTuple(slotIndex, slotName)] = new Attachment(slotName);
+                            skin.Attachments[new Skin.AttachmentKeyTuple(slotIndex, slotName)] = new Attachment(skin.Name);
                         }
                         data.AddSkin(skin);
                     }

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 3: the album (CollectionsPopupView) and the hidden objects that fill it.
+/// </summary>
+public class AlbumTests : GameTest {
+
+    private static List<string> ShownItems(bool active) {
+        return Player.Find("Row1").GetComponentsInChildren<CollectionItem>()
+            .Where(item => item.IsActive == active).Select(item => item.id).ToList();
+    }
+
+    [Fact]
+    public void RewardsOpensTheAlbumOnTheFirstRoomAndItsArrowsWrap() {
+        SaveUser(user => user.collections.Add(new UserState.Collection { id = "kitchen", collectedItems = { "cup" }, upgradeLevel = 2 }));
+        BootToHome();
+        UIState uiState = Get<UIState>();
+
+        Player.Press("Rewards");
+        Assert.True(Player.Find("Content").activeSelf);
+        Assert.True(uiState.popupActive);
+        Assert.Equal(new List<string> { "cup" }, ShownItems(true));
+        Assert.Equal(new List<string> { "pan", "apple" }, ShownItems(false));
+        // Silver turns bronze on with it, and gold stays off.
+        Assert.True(Player.Find<Toggle>("SilverBadge").isOn);
+        Assert.True(Player.Find<Toggle>("BronzeBadge").isOn);
+        Assert.False(Player.Find<Toggle>("GoldBadge").isOn);
+
+        Player.Press("ArrowRight");
+        Engine.Run(1f);
+        Assert.Equal(new List<string> { "dumbbell", "ball", "towel" }, ShownItems(false));
+        Assert.False(Player.Find<Toggle>("BronzeBadge").isOn);
+        Player.Press("ArrowRight");
+        Engine.Run(1f);
+        Assert.Contains("cup", ShownItems(true));
+        Player.Press("ArrowLeft");
+        Engine.Run(1f);
+        Assert.Contains("towel", ShownItems(false));
+
+        Player.Press("Close");
+        Assert.False(Player.Find("Content").activeSelf);
+        Assert.False(uiState.popupActive);
+
+        Player.Press("Rewards");
+        Player.Back();
+        Assert.False(Player.Find("Content").activeSelf);
+        Assert.False(Application.quitRequested);
+        Player.Back();
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void FoundObjectsFillTheirRoomsCollectionUntilItLevelsUp() {
+        BootToHouse(user => user.collections.Add(new UserState.Collection { id = "gym", collectedItems = { "dumbbell", "ball" } }));
+        UserState userState = Get<UserState>();
+
+        Player.Tap("HiddenTouch_cup");
+        Engine.Run(0.5f);
+        Assert.Equal(new List<string> { "cup" }, userState.collections.Find(c => c.id == "kitchen").collectedItems);
+        Assert.Contains("\"cup\"", PlayerPrefs.GetString("userState"));
+        Assert.True(Player.Find("Content").activeSelf);
+        Assert.Equal(new List<string> { "cup" }, ShownItems(true));
+        Assert.True(Player.Find("Row1").GetComponentsInChildren<CollectionItem>().First(item => item.id == "cup").highlight.activeSelf);
+        Assert.Equal("kitchen", Get<HiddenObjects>().currentItem.roomId);
+        Assert.Contains("[Audio] Effect UICollectionSuccess", log.ToString());
+        Player.Press("Close");
+
+        // The last missing item completes the gym: the badge rises and the staff gets the bronze helmet.
+        Player.Tap("HiddenTouch_towel");
+        UserState.Collection gym = userState.collections.Find(c => c.id == "gym");
+        Assert.Equal(1, gym.upgradeLevel);
+        Assert.Empty(gym.collectedItems);
+        Assert.Equal(CharacterHelmetId.Bronze, gym.GetHelmetId());
+        Engine.Run(3f);
+        Assert.Contains("[Audio] Effect UICollectionComplete", log.ToString());
+        Assert.True(Player.Find<Toggle>("BronzeBadge").isOn);
+        Assert.Equal(new List<string> { "dumbbell", "ball", "towel" }, ShownItems(true));
+        Assert.Contains("helmet-bronze", Player.Find<Spine.Unity.SkeletonAnimation>("Spine_gym").skeleton.Skin.Attachments.Values.Select(attachment => attachment.Name));
+    }
+
+    [Fact]
+    public void HelmetFollowsTheUpgradeLevel() {
+        CharacterHelmetId[] helmets = { CharacterHelmetId.Default, CharacterHelmetId.Bronze, CharacterHelmetId.Silver, CharacterHelmetId.Gold };
+        for (int level = 0; level < helmets.Length; level++) {
+            Assert.Equal(helmets[level], new UserState.Collection { upgradeLevel = level }.GetHelmetId());
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System.Text.RegularExpressions;
+using Store;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 4: the shop popup, purchases and the fake buy button.
+/// </summary>
+public class ShopTests : GameTest {
+
+    private int Count(string text) {
+        return Regex.Matches(log.ToString(), Regex.Escape(text)).Count;
+    }
+
+    [Fact]
+    public void UnpaidAnswersShowTheFailureAndPaidOnesUnlockAndReload() {
+        BootToHome();
+        Player.Press("Shop");
+        Assert.True(Player.Find("ShopContent").activeSelf);
+        Assert.Equal("-,--", Player.Find<Text>("Price_city_pack").text);
+        Assert.True(Player.Find("Buy_city_pack").activeSelf);
+        Assert.False(Player.Find("Owned_full_pack").activeSelf);
+
+        for (int i = 1; i <= 2; i++) {
+            Player.Press("Buy_city_pack");
+            Assert.True(Player.Find("Failure").activeSelf);
+            Assert.Equal(i, Count("Buying id=city_pack"));
+            Player.Find<Button>("Restore").onClick.Invoke();
+            Engine.Tick();
+            Assert.True(Player.Find("Failure").activeSelf);
+            Assert.Equal(i, Count("[PurchaseService::RestorePurchases] Restoring"));
+        }
+        Assert.Empty(Get<UserState>().purchases.boughtPackages);
+
+        StoreClient.answerPaid = true;
+        Player.Press("Buy_city_pack");
+        Assert.Equal(new[] { "city_pack" }, Get<UserState>().purchases.boughtPackages);
+        Assert.Contains("city_pack", PlayerPrefs.GetString("userState"));
+        Assert.True(Get<Configuration>().hiddenObject.rooms["boat"].unlocked);
+        Assert.False(Get<Configuration>().hiddenObject.rooms["helicopter"].unlocked);
+        Assert.False(Player.Find("Restore").activeSelf);
+        Engine.Run(1f);
+        Assert.Equal(2, Count("[Host] Scene loaded: 04_Home"));
+        Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.sceneCount);
+    }
+
+    [Fact]
+    public void PackagesUnlockedByABoughtOneShowAsOwned() {
+        SaveUser(user => user.purchases.boughtPackages.Add("full_pack"));
+        BootToHome();
+        Assert.True(Get<Configuration>().hiddenObject.rooms["helicopter"].unlocked);
+        Player.Press("Shop");
+        Assert.True(Player.Find("Owned_full_pack").activeSelf);
+        Assert.True(Player.Find("Owned_city_pack").activeSelf);
+        Assert.False(Player.Find("Buy_city_pack").activeSelf);
+    }
+
+    [Fact]
+    public void PaidUnknownAndDuplicateProductsAreNotRecorded() {
+        BootToHome();
+        Configuration configuration = Get<Configuration>();
+        configuration.purchases.packages.Add(configuration.purchases.packages[0]);
+        StoreClient.answerPaid = true;
+        // Each paid answer reloads Home through the transition.
+        foreach (string id in new[] { "unknown_pack", "city_pack" }) {
+            Player.Find<IAPPopupView>("ShopPopup").dispatcher.Dispatch("BUY_PACK", id);
+            Engine.Run(1f);
+        }
+        Assert.Empty(Get<UserState>().purchases.boughtPackages);
+    }
+
+    [Fact]
+    public void FakeBuyButtonHidesOnItsEvent() {
+        BootToHome();
+        Player.Press("FakeBuyButton");
+        Assert.False(Player.Find("FakeBuy").activeSelf);
+    }
+}
