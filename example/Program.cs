@@ -6,9 +6,11 @@ using UnityEngine;
 public static class Program {
 
     public static int Main() {
-        // A player who has done the house tutorial: Start opens the house.
+        // A player past the house tutorial and the first mission: Start opens the house, and the
+        // mission shows its home button.
         UserState user = new UserState();
         user.AddProgressMarker("tuth0f");
+        user.AddProgressMarker("tutm0h");
         user.Save();
 
         Scenes.Boot();
@@ -24,8 +26,10 @@ public static class Program {
 
         Engine.Run(1f);
         foreach (string room in new[] { "kitchen", "gym", "truck" }) {
+            Debug.LogFormat("[Walk] The {0} light flashes and its staff panics: {1}", room, Player.Find("AlertLight_" + room).activeSelf);
             Player.Tap("Staff_" + room);
         }
+        Step("Crew aboard the truck", Player.WaitFor(() => house.state == House.State.ReadyForMissionLaunch, 20f));
         Step("Mission", Player.WaitFor(() => Player.IsLoaded("Mission_Truck_City") && !Player.IsLoaded("05_House"), 30f));
 
         MissionWalk.Truck();
