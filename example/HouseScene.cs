@@ -23,9 +23,9 @@ public static partial class Scenes {
         HouseView house = houseObject.With<HouseView>();
 
         HouseVehicles vehicles = new HouseVehicles {
-            truck = Vehicle<HouseTruckController>("HouseTruck", -20f, GROUND, (v, seats) => v.seatedCharacters = seats),
-            boat = Vehicle<HouseBoatController>("HouseBoat", 20f, GROUND, (v, seats) => v.seatedCharacters = seats),
-            helicopter = Vehicle<HouseHelicopterController>("HouseHelicopter", 4f, ROOF, (v, seats) => v.seatedCharacters = seats),
+            truck = Vehicle<HouseTruckController>("HouseTruck", -20f, GROUND),
+            boat = Vehicle<HouseBoatController>("HouseBoat", 20f, GROUND),
+            helicopter = Vehicle<HouseHelicopterController>("HouseHelicopter", 4f, ROOF),
         };
         vehicles.boatObject = vehicles.boat.gameObject;
 
@@ -66,14 +66,13 @@ public static partial class Scenes {
         Album();
     }
 
-    private static T Vehicle<T>(string name, float x, float y, System.Action<T, GameObject[]> setSeats) where T : Component {
+    private static T Vehicle<T>(string name, float x, float y) where T : HouseVehicleController {
         GameObject vehicle = Inactive(name, null, x, y);
         GameObject[] seats = new GameObject[6];
         for (int i = 0; i < seats.Length; i++) {
             seats[i] = Obj("Seat" + i, vehicle);
         }
-        T controller = vehicle.With<T>();
-        setSeats(controller, seats);
+        T controller = vehicle.With<T>(v => v.seatedCharacters = seats);
         vehicle.SetActive(true);
         return controller;
     }

@@ -43,7 +43,8 @@ namespace Spine.Unity {
         }
     }
 
-    public class SkeletonAnimation : MonoBehaviour {
+    // The part both Spine components share: a skeleton and its animation state, built from the asset.
+    public class SkeletonRenderer : MonoBehaviour {
         public SkeletonDataAsset skeletonDataAsset;
         [System.NonSerialized] Skeleton skeletonValue;
         [System.NonSerialized] AnimationState stateValue;
@@ -88,46 +89,17 @@ namespace Spine.Unity {
         }
     }
 
-    public class SkeletonGraphic : MonoBehaviour {
-        public SkeletonDataAsset skeletonDataAsset;
-        [System.NonSerialized] Skeleton skeleton;
-        [System.NonSerialized] AnimationState state;
+    public class SkeletonAnimation : SkeletonRenderer {
+    }
 
+    // The UI version names its skeleton and state with capitals.
+    public class SkeletonGraphic : SkeletonRenderer {
         public Skeleton Skeleton {
-            get {
-                Initialize(false);
-                return skeleton;
-            }
+            get { return skeleton; }
         }
 
         public AnimationState AnimationState {
-            get {
-                Initialize(false);
-                return state;
-            }
-        }
-
-        public void Initialize(bool overwrite) {
-            if (skeleton != null && !overwrite) {
-                return;
-            }
-            SkeletonData data = skeletonDataAsset.GetSkeletonData(false);
-            skeleton = new Skeleton(data);
-            state = new AnimationState(data);
-        }
-
-        // A new component (a clone too) builds its own skeleton and state.
-        void Awake() {
-            if (skeletonDataAsset != null) {
-                Initialize(true);
-            }
-        }
-
-        void Update() {
-            if (state != null) {
-                state.Update(Time.deltaTime);
-                state.Apply(skeleton);
-            }
+            get { return state; }
         }
     }
 }
