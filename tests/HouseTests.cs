@@ -40,7 +40,7 @@ public class HouseTests : GameTest {
         Assert.Equal(4f, Camera.main.orthographicSize);
         Assert.Contains("OnZoomIn", log.ToString());
 
-        Player.Swipe(Vector3.zero, new Vector2(-300f, 0f));
+        Player.Swipe(CameraPosition() + new Vector3(0f, -2f, 0f), new Vector2(-300f, 0f));
         Engine.Run(1.5f);
         Assert.Equal(new Vector3(0f, 4f, 0f), CameraPosition());
 
@@ -174,5 +174,41 @@ public class HouseTests : GameTest {
         Assert.Equal(2, finished);
         controller.OnTouched();
         Assert.Equal(0, touched);
+    }
+
+    [Fact]
+    public void CameraLocksCountAndMovesNeedExactlyOneConnection() {
+        BootToHouse();
+        CameraControllerHouseView view = Player.Find<CameraControllerHouseView>("CameraController");
+        view.LockInput();
+        view.LockInput();
+        view.UnlockInput();
+        Assert.True(view.inputLocked);
+        view.UnlockInput();
+        view.UnlockInput();
+        view.LockInput();
+        Assert.True(view.inputLocked);
+        view.UnlockInput();
+
+        // The start node has no connections, and a direction given twice matches nothing either.
+        view.MoveToDirection(CameraNode.Connection.Direction.Left, 0f);
+        Engine.Run(0.5f);
+        Assert.Equal(new Vector3(0f, 2f, 0f), CameraPosition());
+        Player.Tap("Touch_boat");
+        Engine.Run(1.5f);
+        CameraNode boat = Player.Find<CameraNode>("Node_boat");
+        boat.connections.Add(new CameraNode.Connection { direction = CameraNode.Connection.Direction.Right, node = boat });
+        boat.connections.Add(new CameraNode.Connection { direction = CameraNode.Connection.Direction.Right, node = boat });
+        view.MoveToDirection(CameraNode.Connection.Direction.Right, 0f);
+        Engine.Run(0.5f);
+        Assert.Equal(new Vector3(-10f, 0f, 0f), CameraPosition());
+
+        // Swipes: the dominant axis wins, inverted; an exact diagonal moves nowhere.
+        Player.Swipe(CameraPosition() + new Vector3(0f, -2f, 0f), new Vector2(200f, 200f));
+        Engine.Run(1.5f);
+        Assert.Equal(new Vector3(-10f, 0f, 0f), CameraPosition());
+        Player.Swipe(CameraPosition() + new Vector3(0f, -2f, 0f), new Vector2(30f, -200f));
+        Engine.Run(1.5f);
+        Assert.Equal(new Vector3(-10f, 4f, 0f), CameraPosition());
     }
 }
