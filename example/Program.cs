@@ -14,7 +14,8 @@ public static class Program {
         user.Save();
 
         Scenes.Boot();
-        Step("Home", Player.WaitFor(() => Player.IsLoaded("04_Home") && !Player.IsLoaded("02_FoxIntro"), 10f));
+        Step("Home, the logo scene unloaded", Player.WaitFor(() => Player.IsLoaded("04_Home") && !Player.IsLoaded("02_FoxIntro"), 10f));
+        Debug.LogFormat("[Walk] Home shows the staff in {0}", MVCSContext.firstContext.injectionBinder.GetInstance<Localization>().uniformId);
 
         Player.Press("Start");
         Step("House", Player.WaitFor(() => Player.IsLoaded("05_House") && !Player.IsLoaded("04_Home"), 5f));

@@ -213,4 +213,17 @@ public class HelperRulesTests : GameTest {
         view.SetUniform(CharacterUniformId.None);
         Assert.False(view.items[0].content.activeSelf || view.items[1].content.activeSelf);
     }
+
+    [Fact]
+    public void CameraUtilsAndRandomUtils() {
+        Camera camera = Scenes.MainCamera(null, 5f);
+        Assert.Equal(108f, camera.PixelsPerUnit(), 2);
+        Assert.Equal(1f / 108f, camera.UnitsPerPixel(), 5);
+
+        HashSet<bool> seen = new HashSet<bool>();
+        for (int i = 0; i < 20; i++) {
+            seen.Add(RandomUtils.TrueOrFalse());
+        }
+        Assert.Equal(2, seen.Count);
+    }
 }
