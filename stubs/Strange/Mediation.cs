@@ -38,9 +38,6 @@ namespace strange.extensions.mediation.impl {
 
         public virtual void OnRegister() {
         }
-
-        public virtual void OnRemove() {
-        }
     }
 
     public class EventMediator : Mediator {

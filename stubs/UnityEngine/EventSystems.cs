@@ -11,7 +11,6 @@ namespace UnityEngine.EventSystems {
     }
 
     public class PointerEventData {
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine {
     public struct Touch {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -61,7 +60,6 @@ namespace UnityEngine {
             for (int i = 0; i < touches.Count; i++) {
                 Touch t = touches[i];
                 t.phase = TouchPhase.Stationary;
-                t.deltaPosition = Vector2.zero;
                 touches[i] = t;
             }
 
@@ -84,7 +82,6 @@ namespace UnityEngine {
                 } else if (index >= 0) {
                     Touch t = touches[index];
                     if (q.kind == Kind.Move) {
-                        t.deltaPosition = q.position - t.position;
                         t.position = q.position;
                         t.phase = TouchPhase.Moved;
                     } else {

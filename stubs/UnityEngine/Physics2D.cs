@@ -260,7 +260,7 @@ namespace UnityEngine {
         static void Pointers() {
             for (int i = 0; i < Input.touchCount; i++) {
                 Touch touch = Input.GetTouch(i);
-                var data = new PointerEventData { pointerId = touch.fingerId, position = touch.position };
+                var data = new PointerEventData { position = touch.position };
                 if (touch.phase == TouchPhase.Began) {
                     Camera camera = Camera.main;
                     if (camera == null) {

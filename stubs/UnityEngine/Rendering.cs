@@ -34,7 +34,6 @@ namespace UnityEngine {
 
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
-        public bool isPlaying => playing;
 
         public void Play() {
             playing = true;

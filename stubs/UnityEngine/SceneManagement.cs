@@ -62,7 +62,6 @@ namespace UnityEngine.SceneManagement {
         }
 
         public string name { get { return data?.name; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
 
         public GameObject[] GetRootGameObjects() {
             return SceneManager.Roots(data).ToArray();
