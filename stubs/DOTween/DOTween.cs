@@ -134,19 +134,11 @@ namespace DG.Tweening {
         }
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration) {
-            return DOTween.Make(target, () => target.position.x, x => {
-                var p = target.position;
-                p.x = x;
-                target.position = p;
-            }, endValue, duration, DOTween.LerpF);
+            return MoveAxis(target, false, 0, endValue, duration);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration) {
-            return DOTween.Make(target, () => target.position.y, y => {
-                var p = target.position;
-                p.y = y;
-                target.position = p;
-            }, endValue, duration, DOTween.LerpF);
+            return MoveAxis(target, false, 1, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) {
@@ -154,18 +146,30 @@ namespace DG.Tweening {
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration) {
-            return DOTween.Make(target, () => target.localPosition.x, x => {
-                var p = target.localPosition;
-                p.x = x;
-                target.localPosition = p;
-            }, endValue, duration, DOTween.LerpF);
+            return MoveAxis(target, true, 0, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) {
-            return DOTween.Make(target, () => target.localPosition.y, y => {
-                var p = target.localPosition;
-                p.y = y;
-                target.localPosition = p;
+            return MoveAxis(target, true, 1, endValue, duration);
+        }
+
+        // Tweens one axis (0 = x, 1 = y) of the world or local position, leaving the others.
+        static Tweener MoveAxis(Transform target, bool local, int axis, float endValue, float duration) {
+            return DOTween.Make(target, () => {
+                var p = local ? target.localPosition : target.position;
+                return axis == 0 ? p.x : p.y;
+            }, value => {
+                var p = local ? target.localPosition : target.position;
+                if (axis == 0) {
+                    p.x = value;
+                } else {
+                    p.y = value;
+                }
+                if (local) {
+                    target.localPosition = p;
+                } else {
+                    target.position = p;
+                }
             }, endValue, duration, DOTween.LerpF);
         }
 
