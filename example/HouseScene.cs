@@ -127,7 +127,7 @@ public static partial class Scenes {
         view.cameraYMin = -2f;
         view.cameraYMax = 6f;
 
-        GameObject dragArea = Inactive("DragArea", null, 0f, 2f);
+        GameObject dragArea = Inactive("DragArea", null, 0f, 2f, 1f);
         dragArea.With<BoxCollider2D>(box => box.size = new Vector2(80f, 40f));
         view.touchFollower = dragArea.With<TouchFollower>(follower => follower.catchAll = true);
         dragArea.SetActive(true);
@@ -236,7 +236,7 @@ public static partial class Scenes {
     }
 
     private static void HiddenObject(string itemId, float x, float y) {
-        GameObject item = Inactive("Hidden_" + itemId);
+        GameObject item = Inactive("Hidden_" + itemId, null, 0f, 0f, -1f);
         HiddenObjectView view = item.With<HiddenObjectView>(hidden => hidden.itemId = itemId);
         Touchable("HiddenTouch_" + itemId, item, x, y, 0.6f, 0.6f, view.OnTouched);
         item.SetActive(true);

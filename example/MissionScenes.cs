@@ -102,8 +102,9 @@ public static partial class Scenes {
         heli.container = container;
         heli.hooverContainer = hoover;
         heli.hooverDistance = 0.5f;
-        // The heli's column: a touch there flies fast and steers the height.
+        // The heli's column, in front of its body: a touch there flies fast and steers the height.
         TouchTrigger touch = Touchable("HeliTouch", container, 0f, 0f, 4f, 14f, heli.OnTouch, heli.OnTouchRelease);
+        touch.transform.localPosition = new Vector3(0f, 0f, -1f);
         heli.touchTrigger = touch.gameObject;
         heli.touchFollower = touch.gameObject.With<TouchFollower>(f => f.catchAll = true);
         heli.speedSlow = -4f;

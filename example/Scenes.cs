@@ -60,20 +60,23 @@ public static partial class Scenes {
         return Obj("CheckFramework").With<CheckFramework>().gameObject;
     }
 
-    public static GameObject Obj(string name, GameObject parent = null, float x = 0f, float y = 0f) {
+    /// <summary>
+    /// A new object; where colliders overlap, the one a tap should reach has the smaller z.
+    /// </summary>
+    public static GameObject Obj(string name, GameObject parent = null, float x = 0f, float y = 0f, float z = 0f) {
         GameObject go = new GameObject(name);
         if (parent != null) {
             go.transform.SetParent(parent.transform, false);
         }
-        go.transform.localPosition = new Vector3(x, y, 0f);
+        go.transform.localPosition = new Vector3(x, y, z);
         return go;
     }
 
     /// <summary>
     /// An object that stays inactive while it is built, so its components wake up wired.
     /// </summary>
-    public static GameObject Inactive(string name, GameObject parent = null, float x = 0f, float y = 0f) {
-        GameObject go = Obj(name, parent, x, y);
+    public static GameObject Inactive(string name, GameObject parent = null, float x = 0f, float y = 0f, float z = 0f) {
+        GameObject go = Obj(name, parent, x, y, z);
         go.SetActive(false);
         return go;
     }

@@ -58,13 +58,15 @@ public class AlbumTests : GameTest {
         BootToHouse(user => user.collections.Add(new UserState.Collection { id = "gym", collectedItems = { "dumbbell", "ball" } }));
         UserState userState = Get<UserState>();
 
-        Player.Tap("HiddenTouch_cup");
+        // The pan lies on the kitchen's node: the tap reaches the pan alone, and the camera stays.
+        Player.Tap("HiddenTouch_pan");
         Engine.Run(0.5f);
-        Assert.Equal(new List<string> { "cup" }, userState.collections.Find(c => c.id == "kitchen").collectedItems);
-        Assert.Contains("\"cup\"", PlayerPrefs.GetString("userState"));
+        Assert.Equal(new Vector3(0f, 2f, 0f), Camera.main.transform.position);
+        Assert.Equal(new List<string> { "pan" }, userState.collections.Find(c => c.id == "kitchen").collectedItems);
+        Assert.Contains("\"pan\"", PlayerPrefs.GetString("userState"));
         Assert.True(Player.Find("Content").activeSelf);
-        Assert.Equal(new List<string> { "cup" }, ShownItems(true));
-        Assert.True(Player.Find("Row1").GetComponentsInChildren<CollectionItem>().First(item => item.id == "cup").highlight.activeSelf);
+        Assert.Equal(new List<string> { "pan" }, ShownItems(true));
+        Assert.True(Player.Find("Row1").GetComponentsInChildren<CollectionItem>().First(item => item.id == "pan").highlight.activeSelf);
         Assert.Equal("kitchen", Get<HiddenObjects>().currentItem.roomId);
         Assert.Contains("[Audio] Effect UICollectionSuccess", log.ToString());
         Player.Press("Close");

@@ -84,8 +84,8 @@ public class MissionTests : GameTest {
 
     [Fact]
     public void Job9_HeliMission_FliesFastWhileTouchedAndPutsOutTheFires() {
-        BootToHome();
-        LoadMission("Mission_Heli_Countryside", "04_Home", m => m.lastMissionType = MissionTypeId.HeliFireFighting);
+        BootToHouse();
+        LoadMission("Mission_Heli_Countryside", "05_House", m => m.lastMissionType = MissionTypeId.HeliFireFighting);
         Assert.Equal("countryside_forest", Get<Mission>().recentLocationIds.Single());
         AudioService audio = Get<AudioService>();
         MissionHeliController heli = Player.Find<MissionHeliController>("Heli");
@@ -98,6 +98,8 @@ public class MissionTests : GameTest {
         float x = container.position.x;
         Engine.Run(0.5f);
         Assert.Equal(-4f, container.position.x - x, 1);
+        // A finger drawn across the screen is no swipe for the house camera, gone with its scene.
+        Input.MoveTouch(0, Scenes.ScreenPoint(container.position));
         Player.Release();
         Assert.DoesNotContain(AudioId.Berlin_Fire_Loop1, audio.playingLoops);
         Assert.Equal(1.5f, heli.touchFollower.position.y, 3);
@@ -123,6 +125,7 @@ public class MissionTests : GameTest {
         Assert.False(hose.container.activeSelf);
         Assert.DoesNotContain(AudioId.FireBurning, audio.playingLoops);
         Assert.Equal("celebrate", Animation(spine));
+        Assert.DoesNotContain("[Error]", log.ToString());
     }
 
     [Fact]

@@ -20,7 +20,8 @@ namespace DG.Tweening {
         }
 
         static void Update(float dt) {
-            // Tweens made during this pass (callbacks) start on the next tick.
+            // Tweens made during this pass (callbacks) start on the next tick. Like DOTween, a
+            // callback that throws is reported and kills its tween; the others go on.
             foreach (var t in active.ToArray()) {
                 if (t.killed || t.owner != null) {
                     continue;
@@ -29,7 +30,12 @@ namespace DG.Tweening {
                     t.KillTween();
                     continue;
                 }
-                t.Step(dt);
+                try {
+                    t.Step(dt);
+                } catch (Exception e) {
+                    Engine.ReportException(e);
+                    t.KillTween();
+                }
             }
             active.RemoveAll(t => t.killed || t.owner != null);
         }

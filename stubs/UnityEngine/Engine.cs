@@ -214,10 +214,11 @@ namespace UnityEngine {
         }
 
         // go's activeInHierarchy changed: Awake/OnEnable or OnDisable (and coroutines stopped)
-        // for the part of its hierarchy that changed with it.
+        // for the part of its hierarchy that changed with it. A dying object counts as inactive,
+        // so the engine's OnDisable reaches every enabled behaviour of an active destroyed object.
         internal static void ActivationChanged(GameObject go, bool becameActive) {
             foreach (GameObject node in Subtree(go, true)) {
-                if (node.destroyed || node.activeInHierarchy != becameActive) {
+                if (node.destroyed || (node.activeInHierarchy && !node.dying) != becameActive) {
                     continue;
                 }
                 foreach (Component c in node.components.ToArray()) {

@@ -256,7 +256,8 @@ namespace UnityEngine {
         }
 
         // What the event system with a physics raycaster does: a touch that begins over colliders
-        // reaches IPointerDownHandler on their objects; its end reaches IPointerUpHandler on the same objects.
+        // reaches IPointerDownHandler on the object of the first hit (the one in front, lowest z);
+        // its end reaches IPointerUpHandler on the same object.
         static void Pointers() {
             for (int i = 0; i < Input.touchCount; i++) {
                 Touch touch = Input.GetTouch(i);
@@ -268,10 +269,9 @@ namespace UnityEngine {
                     }
                     Vector3 world = camera.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, 0f));
                     var objects = new List<GameObject>();
-                    foreach (Collider2D c in OverlapPointAll(new Vector2(world.x, world.y))) {
-                        if (!objects.Contains(c.gameObject)) {
-                            objects.Add(c.gameObject);
-                        }
+                    Collider2D hit = OverlapPoint(new Vector2(world.x, world.y));
+                    if (hit != null) {
+                        objects.Add(hit.gameObject);
                     }
                     pressed[touch.fingerId] = objects;
                     foreach (GameObject go in objects) {
