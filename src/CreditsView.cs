@@ -83,6 +83,11 @@ public class CreditsView : View {
         ShowNextAnimation();
     }
 
+    protected override void OnDestroy() {
+        sequence.Kill();
+        base.OnDestroy();
+    }
+
     /// <summary>
     /// Intros that only Append must find a fresh sequence here. Those that create their own, like
     /// WellatecIntro, replace it instead.

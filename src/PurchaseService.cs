@@ -10,23 +10,22 @@ public class PurchaseService {
     private const string PRICE_PLACEHOLDER = "-,--";
 
     private Action<string> _onInit;
-    private Action _onFail;
-    private Action _onCancel;
 
     /// <summary>
-    /// The callbacks for what the store reports on its own (products owned at start, a failed start);
-    /// this store reports no products at start and always starts.
+    /// The callbacks for what the store reports on its own: onInit gets each product it reports as
+    /// owned. This store always starts and cancels nothing, so onFail and onCancel are not called.
     /// </summary>
     public void SetCallbacks(Action<string> onInit, Action onFail, Action onCancel) {
         _onInit = onInit;
-        _onFail = onFail;
-        _onCancel = onCancel;
     }
 
     public void Init() {
         Debug.Log("[PurchaseService::Init] Starting the store");
-        StoreClient.Initialize(() => {
+        StoreClient.Initialize(ownedProductIds => {
             Debug.Log("[PurchaseService::Init] Store ready");
+            foreach (string productId in ownedProductIds) {
+                _onInit(productId);
+            }
         });
     }
 
@@ -63,8 +62,8 @@ public class PurchaseService {
     }
 
     /// <summary>
-    /// Each restored product id goes to onSuccess; a failed restore, or a store not started, calls
-    /// onFail.
+    /// Each restored product id but the last goes to the onInit callback, the last to onSuccess, so
+    /// a restore succeeds once; a failed restore, or a store not started, calls onFail.
     /// </summary>
     public void RestorePurchases(Action<string> onSuccess, Action onFail, Action onCancel) {
         if (!IsInitialized()) {
@@ -74,8 +73,8 @@ public class PurchaseService {
         }
         Debug.Log("[PurchaseService::RestorePurchases] Restoring");
         StoreClient.Restore(productIds => {
-            foreach (string productId in productIds) {
-                onSuccess(productId);
+            for (int i = 0; i < productIds.Count; i++) {
+                (i < productIds.Count - 1 ? _onInit : onSuccess)(productIds[i]);
             }
         }, () => {
             Debug.Log("[PurchaseService::RestorePurchases] Restore failed");

@@ -48,5 +48,7 @@ public class CreditsTests : GameTest {
         Engine.Run(0.5f);
         Assert.True(Player.IsLoaded("08_Settings"));
         Assert.False(Player.IsLoaded("09_Credits"));
+        Engine.Run(12f);
+        Assert.Empty(Engine.errors);
     }
 }

@@ -1,6 +1,7 @@
 using System.Text.RegularExpressions;
 using Store;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -40,9 +41,34 @@ public class ShopTests : GameTest {
         Assert.True(Get<Configuration>().hiddenObject.rooms["boat"].unlocked);
         Assert.False(Get<Configuration>().hiddenObject.rooms["helicopter"].unlocked);
         Assert.False(Player.Find("Restore").activeSelf);
+        // The reloaded shop starts the store, which reports the bought product as owned again.
+        Get<UserState>().purchases.boughtPackages.Clear();
         Engine.Run(1f);
         Assert.Equal(2, Count("[Host] Scene loaded: 04_Home"));
-        Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.sceneCount);
+        Assert.Equal(2, SceneManager.sceneCount);
+        Assert.Contains("OnPurchaseInit city_pack", log.ToString());
+        Assert.True(Player.Find("Owned_city_pack").activeSelf);
+    }
+
+    [Fact]
+    public void PaidRestoreRecordsEveryPackageAndReloadsOnce() {
+        BootToHome();
+        StoreClient.answerPaid = true;
+        foreach (string id in new[] { "city_pack", "full_pack" }) {
+            Player.Press("Shop");
+            Player.Press("Buy_" + id);
+            Engine.Run(1f);
+        }
+        Player.Press("Shop");
+        Get<UserState>().purchases.boughtPackages.Clear();
+        Player.Find<Button>("Restore").onClick.Invoke();
+        Engine.Tick();
+        Assert.Equal(new[] { "city_pack", "full_pack" }, Get<UserState>().purchases.boughtPackages);
+        Assert.True(Get<Configuration>().hiddenObject.rooms["helicopter"].unlocked);
+        Engine.Run(1f);
+        Assert.Equal(4, Count("[Host] Scene loaded: 04_Home"));
+        Assert.Equal(2, SceneManager.sceneCount);
+        Assert.Empty(Engine.errors);
     }
 
     [Fact]

@@ -17,9 +17,10 @@ namespace Store {
 
         public static bool IsInitialized { get; private set; }
 
-        public static void Initialize(Action onInitialized) {
+        // Starts at once and reports the products bought through this store as owned.
+        public static void Initialize(Action<List<string>> onInitialized) {
             IsInitialized = true;
-            onInitialized?.Invoke();
+            onInitialized(new List<string>(bought));
         }
 
         public static string GetPrice(string productId) {
