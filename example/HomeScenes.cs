@@ -29,12 +29,13 @@ public static partial class Scenes {
         MainCamera(null, 5f);
         GameObject root = Inactive("Home");
         HomeView view = root.With<HomeView>();
-        view.tutorialLockedItems = new[] { Obj("ShopButton", root), Obj("RewardsButton", root) };
         view.characters = Uniforms(root);
         NewButton("Start", root, view.OnStart);
         NewButton("Settings", root, view.OnSettings);
-        NewButton("Rewards", root, view.OnRewards);
-        NewButton("Shop", root, view.OnOpenIAP);
+        view.tutorialLockedItems = new[] {
+            NewButton("Rewards", root, view.OnRewards).gameObject,
+            NewButton("Shop", root, view.OnOpenIAP).gameObject,
+        };
         NewButton("ParentArea", root, view.OnParentArea);
         root.SetActive(true);
 

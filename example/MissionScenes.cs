@@ -31,8 +31,9 @@ public static partial class Scenes {
             t.ladder = Obj("Ladder", truckObject, 0.5f, 1f);
         });
         Touchable("TruckTouch", truckObject, 0f, 0f, 4f, 2f, truck.OnTouch, truck.OnTouchRelease);
-        // The hose at the ladder basket; its touch area covers the fires ahead of the stopped truck.
-        HoseController hose = MissionHose(truckObject, -1f, 3.5f, new Vector2(-5f, 0f), new Vector2(10f, 6f));
+        // The hose at the ladder basket; its touch area covers every fire spot wherever the truck
+        // stops, 3 (slow) to 6 (fast) units past the arrival trigger.
+        HoseController hose = MissionHose(truckObject, -1f, 3.5f, new Vector2(-3.5f, 0f), new Vector2(12f, 6f));
         truckObject.SetActive(true);
         follower.target = truckObject;
         follower.offset = new Vector3(-4f, 0f, 0f);
@@ -241,7 +242,8 @@ public static partial class Scenes {
         });
         hose.container = Inactive("HoseContainer", hoseObject);
         hose.waterParticleSystem = Obj("Water", hose.container).With<ParticleSystem>();
-        GameObject area = Obj("HoseTouchArea", hose.container, areaCentre.x, areaCentre.y);
+        // In front of the vehicle's own touch area, which it overlaps.
+        GameObject area = Obj("HoseTouchArea", hose.container, areaCentre.x, areaCentre.y, -2f);
         area.With<BoxCollider2D>(box => box.size = areaSize);
         hose.follower = area.With<TouchFollower>(f => f.catchAll = true);
         area.With<TouchTrigger>(trigger => {

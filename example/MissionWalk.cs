@@ -1,10 +1,9 @@
-// The player's walk through a mission scene, from the moment it is loaded: drive, reach the
+// The player's walk through the truck mission, from the moment it is loaded: drive, reach the
 // location, hold the hose on the fires until the mission is finished, watch the celebration and go
 // home. Each step shows in the log; every wait has a time limit.
 using System.Linq;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using Spine.Unity;
 using UnityEngine;
 
 public static class MissionWalk {
@@ -30,23 +29,6 @@ public static class MissionWalk {
         });
     }
 
-    /// <summary>
-    /// Mission_Heli_Countryside: holds the heli's column high up to fly fast, lets go to fly slow,
-    /// then the hose on the fires once the rope is down, and home.
-    /// </summary>
-    public static void Heli() {
-        Engine.Run(1f);
-        Log("Holds the sky above the helicopter to fly fast");
-        Player.Hold(Player.Find("HeliTouch").transform.position + new Vector3(0f, 2f, 0f));
-        Engine.Run(1.5f);
-        Player.Release();
-        Log("Lets go: the helicopter flies slow again");
-        Play(() => {
-            SkeletonAnimation heli = Player.Find<SkeletonAnimation>("Hoover");
-            Expect(() => heli.state.GetCurrent(0).Animation.Name == "rope-down", 10f, "The helicopter hovers over the fires: the rope goes down");
-        });
-    }
-
     private static void Play(System.Action crew) {
         MissionView view = Player.Find<MissionView>("Mission");
         bool finished = false;
@@ -67,7 +49,7 @@ public static class MissionWalk {
             return;
         }
 
-        LocationFireView[] fires = location is FireMissionLocation truckLocation ? truckLocation.fires : ((FireHeliMissionLocation)location).fires;
+        LocationFireView[] fires = ((FireMissionLocation)location).fires;
         float limit = Time.time + 30f;
         while (!finished && Time.time < limit) {
             LocationFireView fire = fires.FirstOrDefault(f => f.gameObject.activeSelf && f.fire.activeSelf);
@@ -87,19 +69,7 @@ public static class MissionWalk {
         dispatcher.RemoveListener(EventId.MISSION_FINISHED, onFinished);
         Engine.Run(4f);
         Log("The crew celebrates");
-        GoHome();
-    }
-
-    /// <summary>
-    /// The home button; on the first mission the tutorial hides it, and the back key is the way out.
-    /// </summary>
-    private static void GoHome() {
-        if (Player.Find("HomeButton").activeInHierarchy) {
-            Player.Press("HomeButton");
-        } else {
-            Log("The house button is hidden on the first mission: presses the back key");
-            Player.Back();
-        }
+        Player.Press("HomeButton");
     }
 
     /// <summary>

@@ -47,11 +47,16 @@ public static class Player {
     }
 
     /// <summary>
-    /// Presses a button the way its click would.
+    /// Presses a button the way its click would; a button that is not on screen can't be pressed.
     /// </summary>
     public static void Press(string buttonName) {
+        UnityEngine.UI.Button button = Find<UnityEngine.UI.Button>(buttonName);
+        if (!button.gameObject.activeInHierarchy) {
+            Debug.Log("[Player] " + buttonName + " is not on screen: nothing to press");
+            return;
+        }
         Debug.Log("[Player] Press " + buttonName);
-        Find<UnityEngine.UI.Button>(buttonName).onClick.Invoke();
+        button.onClick.Invoke();
         Engine.Tick();
     }
 

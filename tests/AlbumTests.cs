@@ -16,8 +16,7 @@ public class AlbumTests : GameTest {
 
     [Fact]
     public void RewardsOpensTheAlbumOnTheFirstRoomAndItsArrowsWrap() {
-        SaveUser(user => user.collections.Add(new UserState.Collection { id = "kitchen", collectedItems = { "cup" }, upgradeLevel = 2 }));
-        BootToHome();
+        BootPastTutorial(user => user.collections.Add(new UserState.Collection { id = "kitchen", collectedItems = { "cup" }, upgradeLevel = 2 }));
         UIState uiState = Get<UIState>();
 
         Player.Press("Rewards");

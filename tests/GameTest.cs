@@ -39,14 +39,21 @@ public abstract class GameTest : IDisposable {
     }
 
     /// <summary>
-    /// Boots a player past the house tutorial and presses Start: the house opens.
+    /// Boots a player past the house tutorial: Home shows all its buttons.
     /// </summary>
-    protected void BootToHouse(Action<UserState> change = null) {
+    protected void BootPastTutorial(Action<UserState> change = null) {
         SaveUser(user => {
             user.AddProgressMarker("tuth0f");
             change?.Invoke(user);
         });
         BootToHome();
+    }
+
+    /// <summary>
+    /// Boots a player past the house tutorial and presses Start: the house opens.
+    /// </summary>
+    protected void BootToHouse(Action<UserState> change = null) {
+        BootPastTutorial(change);
         Player.Press("Start");
         Engine.Run(1f);
         Assert.True(Player.IsLoaded("05_House"));

@@ -16,7 +16,7 @@ public class ShopTests : GameTest {
 
     [Fact]
     public void UnpaidAnswersShowTheFailureAndPaidOnesUnlockAndReload() {
-        BootToHome();
+        BootPastTutorial();
         Player.Press("Shop");
         Assert.True(Player.Find("ShopContent").activeSelf);
         Assert.Equal("-,--", Player.Find<Text>("Price_city_pack").text);
@@ -52,7 +52,7 @@ public class ShopTests : GameTest {
 
     [Fact]
     public void PaidRestoreRecordsEveryPackageAndReloadsOnce() {
-        BootToHome();
+        BootPastTutorial();
         StoreClient.answerPaid = true;
         foreach (string id in new[] { "city_pack", "full_pack" }) {
             Player.Press("Shop");
@@ -73,8 +73,7 @@ public class ShopTests : GameTest {
 
     [Fact]
     public void PackagesUnlockedByABoughtOneShowAsOwned() {
-        SaveUser(user => user.purchases.boughtPackages.Add("full_pack"));
-        BootToHome();
+        BootPastTutorial(user => user.purchases.boughtPackages.Add("full_pack"));
         Assert.True(Get<Configuration>().hiddenObject.rooms["helicopter"].unlocked);
         Player.Press("Shop");
         Assert.True(Player.Find("Owned_full_pack").activeSelf);

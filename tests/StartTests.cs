@@ -58,7 +58,7 @@ public class StartTests : GameTest {
         BootToHome();
         Assert.Equal(AudioId.MusicHouse01, Get<AudioService>().currentMusic);
         Assert.Contains(AudioId.FireBurningStart, Get<AudioService>().playingLoops);
-        Assert.True(Player.Find("ShopButton").activeSelf);
+        Assert.True(Player.Find("Shop").activeSelf);
 
         // Both taps land before the switch; the second is ignored.
         HomeView home = Player.Find<HomeView>("Home");
@@ -76,7 +76,12 @@ public class StartTests : GameTest {
     [Fact]
     public void HomeButtonsForANewPlayer() {
         BootToHome();
-        Assert.False(Player.Find("ShopButton").activeSelf);
+        Assert.False(Player.Find("Shop").activeSelf);
+        Assert.False(Player.Find("Rewards").activeSelf);
+        Player.Press("Shop");
+        Player.Press("Rewards");
+        Assert.False(Player.Find("ShopContent").activeSelf);
+        Assert.False(Player.Find("Content").activeSelf);
         Assert.True(Player.Find("StaffUniform1").activeSelf);
         Assert.False(Player.Find("StaffUniform2").activeSelf);
 
