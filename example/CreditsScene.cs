@@ -68,7 +68,6 @@ public static partial class Scenes {
     private static void LabelTween(GameObject panel, string id, float y, Ease ease) {
         panel.With<DOTweenAnimation>(tween => {
             tween.id = id;
-            tween.animationType = DOTweenAnimation.AnimationType.LocalMove;
             tween.endValueV3 = new Vector3(0f, y, 0f);
             tween.duration = 0.5f;
             tween.easeType = ease;

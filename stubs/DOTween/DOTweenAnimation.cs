@@ -1,21 +1,12 @@
-// Stand-in for DOTween Pro's DOTweenAnimation component: one tween set up on an object (by the host instead of the editor).
+// Stand-in for DOTween Pro's DOTweenAnimation component: one local move set up on an object (by the host instead of the editor).
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DG.Tweening {
     public class DOTweenAnimation : MonoBehaviour {
-        public enum AnimationType { Move, LocalMove, Rotate, Scale, Fade }
-
         public string id = "";
-        public AnimationType animationType;
-        public Component target;          // null: this object's transform (Fade: its SpriteRenderer or Graphic)
-        public Vector3 endValueV3;        // Move, LocalMove, Rotate
-        public float endValueFloat;       // Scale, Fade
+        public Vector3 endValueV3;
         public float duration = 1f;
-        public float delay;
         public Ease easeType = Ease.OutQuad;
-        public int loops = 1;
-        public LoopType loopType;
         public bool autoPlay = true;
 
         Tween tween;
@@ -43,20 +34,7 @@ namespace DG.Tweening {
         }
 
         void Create() {
-            var tr = target != null ? target.transform : transform;
-            switch (animationType) {
-                case AnimationType.Move: tween = tr.DOMove(endValueV3, duration); break;
-                case AnimationType.LocalMove: tween = tr.DOLocalMove(endValueV3, duration); break;
-                case AnimationType.Rotate: tween = tr.DORotate(endValueV3, duration); break;
-                case AnimationType.Scale: tween = tr.DOScale(endValueFloat, duration); break;
-                default:
-                    var sprite = target as SpriteRenderer ?? tr.GetComponent<SpriteRenderer>();
-                    tween = sprite != null
-                        ? sprite.DOFade(endValueFloat, duration)
-                        : ShortcutExtensions.FadeGraphic(target as Graphic ?? tr.GetComponent<Graphic>(), endValueFloat, duration);
-                    break;
-            }
-            tween.SetEase(easeType).SetLoops(loops, loopType).SetDelay(delay);
+            tween = transform.DOLocalMove(endValueV3, duration).SetEase(easeType);
             tween.autoKill = false;      // kept so that DORestartById can replay it
             tween.playing = autoPlay;
         }

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace Lean.Touch {
     public class LeanFinger {
-        public int Index;
         public Vector2 StartScreenPosition;
         public Vector2 ScreenPosition;
 
@@ -30,7 +29,7 @@ namespace Lean.Touch {
             for (int i = 0; i < Input.touchCount; i++) {
                 UnityEngine.Touch touch = Input.GetTouch(i);
                 if (touch.phase == TouchPhase.Began || !fingers.TryGetValue(touch.fingerId, out LeanFinger finger)) {
-                    finger = new LeanFinger { Index = touch.fingerId, StartScreenPosition = touch.position };
+                    finger = new LeanFinger { StartScreenPosition = touch.position };
                     fingers[touch.fingerId] = finger;
                 }
                 finger.ScreenPosition = touch.position;

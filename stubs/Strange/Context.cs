@@ -19,14 +19,12 @@ namespace strange.extensions.context.impl {
             Engine.resetting += () => firstContext = null;
         }
 
-        public GameObject contextView { get; private set; }
         public IEventDispatcher dispatcher { get; private set; }
         public InjectionBinder injectionBinder { get; private set; }
         public MediationBinder mediationBinder { get; private set; }
         public CommandBinder commandBinder { get; private set; }
 
         public MVCSContext(MonoBehaviour view) {
-            contextView = view.gameObject;
             injectionBinder = new InjectionBinder(this);
             mediationBinder = new MediationBinder(this);
             commandBinder = new CommandBinder(this);

@@ -8,7 +8,6 @@ namespace strange.extensions.dispatcher.eventdispatcher.api {
 
     public interface IEvent {
         object type { get; set; }
-        object target { get; set; }
         object data { get; set; }
     }
 
@@ -27,12 +26,10 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl {
 
     public class TmEvent : IEvent {
         public object type { get; set; }
-        public object target { get; set; }
         public object data { get; set; }
 
-        public TmEvent(object type, IEventDispatcher target, object data) {
+        public TmEvent(object type, object data) {
             this.type = type;
-            this.target = target;
             this.data = data;
         }
     }
@@ -64,7 +61,7 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl {
         }
 
         public void Dispatch(object eventType, object data) {
-            IEvent payload = new TmEvent(eventType, this, data);
+            IEvent payload = new TmEvent(eventType, data);
             List<Delegate> list;
             if (listeners.TryGetValue(eventType, out list)) {
                 // A copy, so listeners may add or remove listeners while this runs.

@@ -33,9 +33,6 @@ namespace strange.extensions.mediation.impl {
     }
 
     public class Mediator : MonoBehaviour {
-        public virtual void PreRegister() {
-        }
-
         public virtual void OnRegister() {
         }
     }
@@ -86,7 +83,6 @@ namespace strange.extensions.mediation.impl {
             Mediator mediator = (Mediator)view.gameObject.AddComponent(binding.mediatorType);
             context.injectionBinder.Inject(view, null);
             context.injectionBinder.Inject(mediator, t => t == view.GetType() || t == binding.viewType ? view : null);
-            mediator.PreRegister();
             mediator.OnRegister();
         }
     }

@@ -60,15 +60,11 @@ namespace UnityEngine {
         Ukrainian = 38,
         Vietnamese = 39,
         ChineseSimplified = 40,
-        ChineseTraditional = 41,
         Unknown = 42
     }
 
     public enum FullScreenMovieControlMode {
-        Full,
-        Minimal,
-        CancelOnInput,
-        Hidden
+        CancelOnInput
     }
 
     public static class Handheld {

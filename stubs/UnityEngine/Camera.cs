@@ -14,7 +14,6 @@ namespace UnityEngine {
     }
 
     public class Camera : Behaviour {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
 
         // The first enabled camera on an active object.

@@ -1,6 +1,5 @@
 // Stand-in only (no Unity counterpart): drives the frames of the stand-in engine for the host and tests.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.SceneManagement;
@@ -18,7 +17,6 @@ namespace UnityEngine {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
-        static readonly List<KeyValuePair<Object, double>> laterDestroys = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal class PendingInvoke {
@@ -67,12 +65,6 @@ namespace UnityEngine {
                 }
             }
             coroutines.RemoveAll(co => co.done);
-            foreach (var pair in laterDestroys.ToArray()) {
-                if (pair.Value <= Time.timeValue + 1e-6) {
-                    laterDestroys.Remove(pair);
-                    DestroyNow(pair.Key);
-                }
-            }
             objects.RemoveAll(go => go.destroyed);
         }
 
@@ -93,7 +85,6 @@ namespace UnityEngine {
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
-            laterDestroys.Clear();
             errors.Clear();
             Time.Reset();
             Random.Reset();
@@ -148,12 +139,8 @@ namespace UnityEngine {
         // Calls a parameterless life cycle method by name, if the type has one.
         internal static void Call(Component c, string method) {
             MethodInfo m = Find(c.GetType(), method, 0);
-            if (m == null) {
-                return;
-            }
-            object result = Invoke(c, m, null);
-            if (result is IEnumerator routine && c is MonoBehaviour mb && !mb.destroyed) {
-                mb.StartCoroutine(routine);
+            if (m != null) {
+                Invoke(c, m, null);
             }
         }
 
@@ -254,10 +241,6 @@ namespace UnityEngine {
                     co.done = true;
                 }
             }
-        }
-
-        internal static void DestroyLater(Object obj, float delay) {
-            laterDestroys.Add(new KeyValuePair<Object, double>(obj, Time.timeValue + delay));
         }
 
         // Destroys at once: OnDisable and OnDestroy are sent, then the object compares == null.

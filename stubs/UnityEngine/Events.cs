@@ -14,11 +14,7 @@ namespace UnityEngine.Events {
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call) {
-            listeners.Remove(call);
-        }
-
-        // Listeners are copied first, so one may add or remove listeners while it runs.
+        // Listeners are copied first, so one may add listeners while it runs.
         public void Invoke() {
             foreach (UnityAction call in listeners.ToArray()) {
                 call();

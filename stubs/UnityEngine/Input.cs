@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch {
         public int fingerId { get; set; }

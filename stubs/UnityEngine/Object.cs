@@ -30,10 +30,6 @@ namespace UnityEngine {
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o) {
-            return o != null;
-        }
-
         public override bool Equals(object other) {
             return other == null ? destroyed : ReferenceEquals(this, other);
         }
@@ -47,27 +43,15 @@ namespace UnityEngine {
         }
 
         public static Object Instantiate(Object original) {
-            return Cloner.Clone(original, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent) {
-            return Cloner.Clone(original, parent);
+            return Cloner.Clone(original);
         }
 
         public static T Instantiate<T>(T original) where T : Object {
-            return (T)Cloner.Clone(original, null);
+            return (T)Cloner.Clone(original);
         }
 
         public static void Destroy(Object obj) {
             Engine.DestroyNow(obj);
-        }
-
-        public static void Destroy(Object obj, float t) {
-            if (t <= 0f) {
-                Engine.DestroyNow(obj);
-            } else {
-                Engine.DestroyLater(obj, t);
-            }
         }
     }
 
@@ -78,9 +62,6 @@ namespace UnityEngine {
         internal bool isAsset;          // registered prefab: outside every scene, takes no part in frames
         internal bool dying;
         readonly Transform _transform;
-
-        public GameObject() : this("New Game Object") {
-        }
 
         public GameObject(string name) {
             this.name = name;
@@ -138,10 +119,8 @@ namespace UnityEngine {
 
         public Component AddComponent(Type type) {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
-                    if (t != null && GetComponent(t) == null) {
-                        AddComponent(t);
-                    }
+                if (GetComponent(req.m_Type0) == null) {
+                    AddComponent(req.m_Type0);
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -214,10 +193,6 @@ namespace UnityEngine {
             return gameObjectValue.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type) {
-            return gameObjectValue.GetComponent(type);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) {
             return gameObjectValue.GetComponentInChildren<T>(includeInactive);
         }
@@ -284,17 +259,11 @@ namespace UnityEngine {
     static class Cloner {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        public static Object Clone(Object original, Transform parent) {
+        public static Object Clone(Object original) {
             if ((object)original == null) {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if ((object)srcGo == null) {
-                var plain = (Object)Activator.CreateInstance(original.GetType(), true);
-                plain.name = original.name + "(Clone)";
-                CopyFields(original, plain, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
-                return plain;
-            }
+            GameObject srcGo = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject clone = MakeTree(srcGo, map, pairs);
@@ -306,13 +275,9 @@ namespace UnityEngine {
                 }
             }
             Transform ct = clone.transform, st = srcGo.transform;
-            if (parent == null) {
-                ct.localScale = st.localScale;
-                ct.position = st.position;
-                ct.eulerAngles = st.eulerAngles;
-            } else {
-                ct.SetParent(parent, false);
-            }
+            ct.localScale = st.localScale;
+            ct.position = st.position;
+            ct.eulerAngles = st.eulerAngles;
             clone.activeSelfValue = srcGo.activeSelfValue;
             if (clone.activeInHierarchy) {
                 Engine.ActivationChanged(clone, true);

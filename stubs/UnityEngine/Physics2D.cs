@@ -49,32 +49,13 @@ namespace UnityEngine {
     }
 
     public class Collision2D {
-        internal Collision2D(Collider2D collider, Collider2D otherCollider) {
-            this.collider = collider;
-            this.otherCollider = otherCollider;
-        }
-
-        // The incoming collider, and this object's own collider.
-        public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
-        public GameObject gameObject => collider.gameObject;
     }
 
     public struct Bounds {
-        public Bounds(Vector3 center, Vector3 size) {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; }
-        public Vector3 extents => new Vector3(size.x / 2f, size.y / 2f, size.z / 2f);
-        public Vector3 min => new Vector3(center.x - extents.x, center.y - extents.y, center.z - extents.z);
-        public Vector3 max => new Vector3(center.x + extents.x, center.y + extents.y, center.z + extents.z);
     }
 
     public class BoxCollider : Component {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
 
         // World-space box around the transformed corners.
@@ -83,9 +64,9 @@ namespace UnityEngine {
                 float[] lo = { float.MaxValue, float.MaxValue, float.MaxValue };
                 float[] hi = { float.MinValue, float.MinValue, float.MinValue };
                 for (int i = 0; i < 8; i++) {
-                    var local = new Vector3(center.x + ((i & 1) == 0 ? -0.5f : 0.5f) * size.x,
-                        center.y + ((i & 2) == 0 ? -0.5f : 0.5f) * size.y,
-                        center.z + ((i & 4) == 0 ? -0.5f : 0.5f) * size.z);
+                    var local = new Vector3(((i & 1) == 0 ? -0.5f : 0.5f) * size.x,
+                        ((i & 2) == 0 ? -0.5f : 0.5f) * size.y,
+                        ((i & 4) == 0 ? -0.5f : 0.5f) * size.z);
                     Vector3 p = transform.TransformPoint(local);
                     float[] c = { p.x, p.y, p.z };
                     for (int k = 0; k < 3; k++) {
@@ -93,8 +74,7 @@ namespace UnityEngine {
                         hi[k] = Math.Max(hi[k], c[k]);
                     }
                 }
-                return new Bounds(new Vector3((lo[0] + hi[0]) / 2f, (lo[1] + hi[1]) / 2f, (lo[2] + hi[2]) / 2f),
-                    new Vector3(hi[0] - lo[0], hi[1] - lo[1], hi[2] - lo[2]));
+                return new Bounds { size = new Vector3(hi[0] - lo[0], hi[1] - lo[1], hi[2] - lo[2]) };
             }
         }
     }
@@ -251,7 +231,7 @@ namespace UnityEngine {
             if (trigger) {
                 Engine.Send(self.gameObject, enter ? "OnTriggerEnter2D" : "OnTriggerExit2D", other);
             } else {
-                Engine.Send(self.gameObject, enter ? "OnCollisionEnter2D" : "OnCollisionExit2D", new Collision2D(other, self));
+                Engine.Send(self.gameObject, enter ? "OnCollisionEnter2D" : "OnCollisionExit2D", new Collision2D());
             }
         }
 
@@ -261,7 +241,7 @@ namespace UnityEngine {
         static void Pointers() {
             for (int i = 0; i < Input.touchCount; i++) {
                 Touch touch = Input.GetTouch(i);
-                var data = new PointerEventData { position = touch.position };
+                var data = new PointerEventData();
                 if (touch.phase == TouchPhase.Began) {
                     Camera camera = Camera.main;
                     if (camera == null) {

@@ -30,17 +30,14 @@ namespace UnityEngine {
     public class ParticleSystem : Component {
         MinMaxCurve startSpeed = 5f;
         MinMaxCurve rateOverTime = 10f;
-        bool playing;
 
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
 
         public void Play() {
-            playing = true;
         }
 
         public void Stop() {
-            playing = false;
         }
 
         public struct MinMaxCurve {

@@ -7,9 +7,6 @@ namespace UnityEngine {
     public class TextAsset : Object {
         string _text;
 
-        public TextAsset() : this("") {
-        }
-
         public TextAsset(string text) {
             _text = text;
         }

@@ -66,11 +66,6 @@ namespace UnityEngine.SceneManagement {
         public GameObject[] GetRootGameObjects() {
             return SceneManager.Roots(data).ToArray();
         }
-
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
-        public override bool Equals(object o) { return o is Scene s && s.data == data; }
-        public override int GetHashCode() { return data == null ? 0 : data.GetHashCode(); }
     }
 
     public static class SceneManager {

@@ -13,11 +13,6 @@ namespace UnityEngine {
         internal Transform() {
         }
 
-        public Transform parent {
-            get { return parentValue; }
-            set { SetParent(value, true); }
-        }
-
         internal Transform root {
             get {
                 Transform t = this;
