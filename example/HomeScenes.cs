@@ -90,6 +90,19 @@ public static partial class Scenes {
         return view;
     }
 
+    /// <summary>
+    /// The album's item prefab "Prefabs/CollectionItem": background, icon and a hidden highlight.
+    /// </summary>
+    private static GameObject CollectionItemPrefab() {
+        GameObject root = Obj("CollectionItem");
+        root.With<CollectionItem>(item => {
+            item.background = Obj("Background", root).With<Image>().gameObject;
+            item.icon = Obj("Icon", root).With<Image>();
+            item.highlight = Inactive("Highlight", root);
+        });
+        return root;
+    }
+
     private static void BuildDebug() {
         Framework();
         GameObject root = Obj("Debug");

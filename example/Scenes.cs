@@ -37,6 +37,7 @@ public static partial class Scenes {
         }
         Screen.width = 1920;
         Screen.height = 1080;
+        Resources.Register("Prefabs/CollectionItem", CollectionItemPrefab());
     }
 
     /// <summary>

@@ -10,26 +10,26 @@ public class AudioService {
     public AudioId? currentMusic;
 
     public void PlayEffect(AudioId id) {
-        Debug.Log("[Audio] Effect " + id);
+        Debug.Log("[AudioService::PlayEffect] Playing " + id);
     }
 
     /// <summary>
     /// A loop already playing keeps playing once.
     /// </summary>
     public void PlayLoop(AudioId id) {
-        Debug.Log("[Audio] Loop start " + id);
+        Debug.Log("[AudioService::PlayLoop] Playing " + id);
         if (!playingLoops.Contains(id)) {
             playingLoops.Add(id);
         }
     }
 
     public void StopLoop(AudioId id) {
-        Debug.Log("[Audio] Loop stop " + id);
+        Debug.Log("[AudioService::StopLoop] Stopping " + id);
         playingLoops.Remove(id);
     }
 
     public void StopAllLoops() {
-        Debug.Log("[Audio] All loops stop");
+        Debug.Log("[AudioService::StopAllLoops] Stopping all loops");
         playingLoops.Clear();
     }
 
@@ -37,12 +37,12 @@ public class AudioService {
     /// One music plays at a time; a new one replaces it.
     /// </summary>
     public void PlayMusic(AudioId id) {
-        Debug.Log("[Audio] Music " + id);
+        Debug.Log("[AudioService::PlayMusic] Playing " + id);
         currentMusic = id;
     }
 
     public void StopMusic() {
-        Debug.Log("[Audio] Music stop");
+        Debug.Log("[AudioService::StopMusic] Stopping the music");
         currentMusic = null;
     }
 }

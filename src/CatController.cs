@@ -3,7 +3,7 @@ using UnityEngine;
 using Spine.Unity;
 
 /// <summary>
-/// A rescued cat in the house: it sits, or walks between two points with a rest at each end.
+/// A rescued cat in the house: it walks between two points, turning at each end.
 /// The art faces left; walking right flips it.
 /// </summary>
 public class CatController : MonoBehaviour {
@@ -11,7 +11,6 @@ public class CatController : MonoBehaviour {
     private const int SPINE_DEFAULT_TRACK = 0;
 
     public enum IdleState {
-        Sit,
         Move
     }
 
@@ -19,8 +18,6 @@ public class CatController : MonoBehaviour {
     public CharacterMovementPosition boundLeft;
     public CharacterMovementPosition boundRight;
     public float walkingSpeed = 1.5f;
-    public float minRest = 2f;
-    public float maxRest = 5f;
 
     public void SetSkin(string skinId) {
         skeletonAnimation.skeleton.SetSkin(skeletonAnimation.skeleton.data.FindSkin(skinId));
@@ -29,24 +26,20 @@ public class CatController : MonoBehaviour {
 
     public void SetIdleState(IdleState state) {
         StopAllCoroutines();
-        if (state == IdleState.Move) {
-            StartCoroutine(Wander());
-        } else {
-            SetAnimation("sit");
-        }
+        StartCoroutine(Wander());
     }
 
     /// <summary>
-    /// Walks to the bound farther away, rests, and turns back, until the state changes.
+    /// Walks to the bound farther away and turns back, until the state changes.
     /// </summary>
     private IEnumerator Wander() {
+        skeletonAnimation.state.SetAnimation(SPINE_DEFAULT_TRACK, "walk", true);
         while (true) {
             float x = transform.position.x;
             float targetX = (x - boundLeft.x) < (boundRight.x - x) ? boundRight.x : boundLeft.x;
             float direction = targetX > x ? 1f : -1f;
 
             skeletonAnimation.skeleton.FlipX = direction > 0;
-            SetAnimation("walk");
             while ((targetX - transform.position.x) * direction > 0) {
                 var position = transform.position;
                 position.x += direction * walkingSpeed * Time.deltaTime;
@@ -57,13 +50,6 @@ public class CatController : MonoBehaviour {
                 transform.position = position;
                 yield return null;
             }
-
-            SetAnimation("sit");
-            yield return new WaitForSeconds(Random.Range(minRest, maxRest));
         }
-    }
-
-    private void SetAnimation(string id) {
-        skeletonAnimation.state.SetAnimation(SPINE_DEFAULT_TRACK, id, true);
     }
 }

@@ -13,8 +13,6 @@ public class CollectionItem : MonoBehaviour {
     public Image icon;
     public GameObject highlight;
 
-    public string id { get; private set; }
-
     private bool _isActive;
 
     public bool IsActive {
@@ -29,7 +27,6 @@ public class CollectionItem : MonoBehaviour {
     /// Names the picture after the item id.
     /// </summary>
     public void SetItem(string id) {
-        this.id = id;
         icon.gameObject.name = id;
     }
 
@@ -47,28 +44,5 @@ public class CollectionItem : MonoBehaviour {
 
     private void OnDestroy() {
         transform.DOKill();
-    }
-
-    /// <summary>
-    /// Builds the "Prefabs/CollectionItem" object: background, icon and a hidden highlight.
-    /// </summary>
-    public static GameObject BuildPrefab() {
-        var root = new GameObject("CollectionItem");
-        var item = root.AddComponent<CollectionItem>();
-
-        item.background = new GameObject("Background");
-        item.background.transform.SetParent(root.transform);
-        item.background.AddComponent<Image>();
-
-        var icon = new GameObject("Icon");
-        icon.transform.SetParent(root.transform);
-        item.icon = icon.AddComponent<Image>();
-
-        item.highlight = new GameObject("Highlight");
-        item.highlight.transform.SetParent(root.transform);
-        item.highlight.SetActive(false);
-
-        item.IsActive = false;
-        return root;
     }
 }

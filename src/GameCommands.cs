@@ -64,9 +64,7 @@ public class PurchaseUnlockPurchasesCommand : Command {
                 continue;
             }
             foreach (string roomId in package.unlockedRooms) {
-                if (configuration.hiddenObject.rooms.ContainsKey(roomId)) {
-                    configuration.hiddenObject.rooms[roomId].unlocked = true;
-                }
+                configuration.hiddenObject.rooms[roomId].unlocked = true;
             }
         }
     }
@@ -80,7 +78,7 @@ public class UITransitionShowCommand : Command {
     public UIState uiState { get; set; }
 
     public override void Execute() {
-        Debug.Log("[UITransitionShowCommand] Transition shown");
+        Debug.Log("[UITransitionShowCommand::Execute] Transition shown");
         uiState.continueAction();
     }
 }

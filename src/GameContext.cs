@@ -59,8 +59,6 @@ public class GameContext : MVCSContext {
         commandBinder.Bind(EventId.PURCHASE_ADD_PACKAGE).To<PurchaseAddPackageCommand>();
         commandBinder.Bind(EventId.PURCHASE_UNLOCK_PURCHASES).To<PurchaseUnlockPurchasesCommand>();
         commandBinder.Bind(EventId.UI_TRANSITION_SHOW).To<UITransitionShowCommand>();
-
-        Resources.Register("Prefabs/CollectionItem", CollectionItem.BuildPrefab());
     }
 
     public override void Launch() {

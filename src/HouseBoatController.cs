@@ -1,5 +1,2 @@
-/// <summary>
-/// The boat in the house.
-/// </summary>
 public class HouseBoatController : HouseVehicleController {
 }

@@ -1,5 +1,2 @@
-/// <summary>
-/// The helicopter in the house.
-/// </summary>
 public class HouseHelicopterController : HouseVehicleController {
 }

@@ -1,5 +1,2 @@
-/// <summary>
-/// The truck in the house.
-/// </summary>
 public class HouseTruckController : HouseVehicleController {
 }

@@ -12,9 +12,6 @@ public class Mission {
     public MissionTypeId? lastMissionType;
     public string lastRescuedCatSkinId;
 
-    /// <summary>
-    /// The ids of recentLocations.
-    /// </summary>
     public List<string> recentLocationIds {
         get { return recentLocations.ConvertAll(location => location.id); }
     }

@@ -2,15 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Lays clones of the scenery prefabs end to end ahead of the camera as it moves, and removes the
-/// ones left far behind. direction -1 lays them toward negative x (the way the vehicles drive),
-/// +1 toward positive x. The first element starts at the spawner; clones are its children.
+/// Lays clones of the scenery prefabs end to end ahead of the camera as it moves toward negative x
+/// (the way the vehicles drive), and removes the ones left far behind. The first element ends at
+/// the spawner; clones are its children.
 /// </summary>
 public class SceneryElementSpawner : MonoBehaviour {
 
     public SceneryElement[] prefabs;
     public Camera viewCamera;
-    public float direction = -1f;
     /// <summary>
     /// How far beyond the camera's view scenery is laid and kept.
     /// </summary>
@@ -25,7 +24,7 @@ public class SceneryElementSpawner : MonoBehaviour {
         float cameraX = transform.InverseTransformPoint(viewCamera.transform.position).x;
         float reach = viewCamera.orthographicSize * Screen.width / (float)Screen.height + margin;
 
-        while (!_finished && (_edge - cameraX) * direction < reach) {
+        while (!_finished && cameraX - _edge < reach) {
             var prefab = prefabs[Random.Range(0, prefabs.Length)];
             var element = Instantiate(prefab.gameObject).GetComponent<SceneryElement>();
             element.transform.SetParent(transform);
@@ -34,12 +33,10 @@ public class SceneryElementSpawner : MonoBehaviour {
             _spawned.Add(element);
         }
 
-        // An element is behind once its nearer edge has left the reach on the other side.
+        // An element is behind once its left edge has left the reach on the right.
         for (var i = _spawned.Count - 1; i >= 0; i--) {
             var element = _spawned[i];
-            float x = element.transform.localPosition.x;
-            float nearEdge = direction < 0 ? x : x + element.width;
-            if ((cameraX - nearEdge) * direction > reach) {
+            if (element.transform.localPosition.x - cameraX > reach) {
                 _spawned.RemoveAt(i);
                 Destroy(element.gameObject);
             }
@@ -50,13 +47,8 @@ public class SceneryElementSpawner : MonoBehaviour {
     /// Returns where the element starts and moves the edge past it.
     /// </summary>
     private float NextX(SceneryElement element) {
-        if (direction < 0) {
-            _edge -= element.width;
-            return _edge;
-        }
-        float x = _edge;
-        _edge += element.width;
-        return x;
+        _edge -= element.width;
+        return _edge;
     }
 
     /// <summary>

@@ -29,9 +29,7 @@ public class UIState {
     }
 
     public void RemoveActivePopup() {
-        if (_activePopups > 0) {
-            _activePopups--;
-        }
+        _activePopups--;
         dispatcher.Dispatch(EventId.UI_POPUP_STATUS_CHANGED);
     }
 

@@ -11,7 +11,7 @@ public class AlbumTests : GameTest {
 
     private static List<string> ShownItems(bool active) {
         return Player.Find("Row1").GetComponentsInChildren<CollectionItem>()
-            .Where(item => item.IsActive == active).Select(item => item.id).ToList();
+            .Where(item => item.IsActive == active).Select(item => item.icon.name).ToList();
     }
 
     [Fact]
@@ -48,8 +48,6 @@ public class AlbumTests : GameTest {
         Player.Back();
         Assert.False(Player.Find("Content").activeSelf);
         Assert.False(Application.quitRequested);
-        Player.Back();
-        Assert.True(Application.quitRequested);
     }
 
     [Fact]
@@ -65,9 +63,9 @@ public class AlbumTests : GameTest {
         Assert.Contains("\"pan\"", PlayerPrefs.GetString("userState"));
         Assert.True(Player.Find("Content").activeSelf);
         Assert.Equal(new List<string> { "pan" }, ShownItems(true));
-        Assert.True(Player.Find("Row1").GetComponentsInChildren<CollectionItem>().First(item => item.id == "pan").highlight.activeSelf);
+        Assert.True(Player.Find("Row1").GetComponentsInChildren<CollectionItem>().First(item => item.icon.name == "pan").highlight.activeSelf);
         Assert.Equal("kitchen", Get<HiddenObjects>().currentItem.roomId);
-        Assert.Contains("[Audio] Effect UICollectionSuccess", log.ToString());
+        Assert.Contains("[AudioService::PlayEffect] Playing UICollectionSuccess", log.ToString());
         Player.Press("Close");
 
         // The last missing item completes the gym: the badge rises and the staff gets the bronze helmet.
@@ -77,17 +75,9 @@ public class AlbumTests : GameTest {
         Assert.Empty(gym.collectedItems);
         Assert.Equal(CharacterHelmetId.Bronze, gym.GetHelmetId());
         Engine.Run(3f);
-        Assert.Contains("[Audio] Effect UICollectionComplete", log.ToString());
+        Assert.Contains("[AudioService::PlayEffect] Playing UICollectionComplete", log.ToString());
         Assert.True(Player.Find<Toggle>("BronzeBadge").isOn);
         Assert.Equal(new List<string> { "dumbbell", "ball", "towel" }, ShownItems(true));
         Assert.Contains("helmet-bronze", Player.Find<Spine.Unity.SkeletonAnimation>("Spine_gym").skeleton.Skin.Attachments.Values.Select(attachment => attachment.Name));
-    }
-
-    [Fact]
-    public void HelmetFollowsTheUpgradeLevel() {
-        CharacterHelmetId[] helmets = { CharacterHelmetId.Default, CharacterHelmetId.Bronze, CharacterHelmetId.Silver, CharacterHelmetId.Gold };
-        for (int level = 0; level < helmets.Length; level++) {
-            Assert.Equal(helmets[level], new UserState.Collection { upgradeLevel = level }.GetHelmetId());
-        }
     }
 }

@@ -125,7 +125,7 @@ public class HouseTests : GameTest {
         Assert.True(Player.WaitFor(() => house.state == House.State.ReadyForMissionLaunch, 20f));
         Assert.Equal(0, house.amountCharactersBusy);
         Assert.Equal(3, SeatsTaken("HouseTruck"));
-        Assert.Contains("[Audio] Effect TruckDoorClose", log.ToString());
+        Assert.Contains("[AudioService::PlayEffect] Playing TruckDoorClose", log.ToString());
         Assert.True(Player.WaitFor(() => Player.IsLoaded("Mission_Truck_City") && !Player.IsLoaded("05_House"), 10f));
     }
 

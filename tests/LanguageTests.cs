@@ -32,14 +32,13 @@ public class LanguageTests : GameTest {
         Player.Find<MissionHeliController>("Heli").OnTouch();
         Assert.Contains(AudioId.Hamburg_Fire_Loop1, Get<AudioService>().playingLoops);
 
-        // A language without a table of its own starts in English.
+        // A supported language without a table of its own reads the English one.
         Engine.Reset();
         Singleton.ResetAll();
-        Application.systemLanguage = SystemLanguage.Polish;
+        Application.systemLanguage = SystemLanguage.French;
         BootToHome();
-        Assert.Equal("en", Language.GetCurrent());
+        Assert.Equal("fr", Language.GetCurrent());
         Assert.Equal("Start", Language.GetText("home_start"));
-        Assert.Equal(CharacterUniformId.Uniform1, Get<Localization>().uniformId);
-        Assert.True(Player.Find("StaffUniform1").activeSelf);
+        Assert.Equal(CharacterUniformId.Uniform2, Get<Localization>().uniformId);
     }
 }

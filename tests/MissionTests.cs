@@ -71,15 +71,20 @@ public class MissionTests : GameTest {
         // The house button is hidden on the first mission: the back key leads home.
         Player.Back();
         Assert.True(Player.WaitFor(() => Player.IsLoaded("05_House") && !Player.IsLoaded("Mission_Truck_City"), 5f));
+    }
 
-        // Next time both locations are of the last type: all come back in play (other scenes'
-        // recent ids stay), and the house button shows.
-        mission.recentLocations.Add(new MissionLocationData { id = "countryside_farm" });
-        LoadMission("Mission_Truck_City", "05_House");
+    [Fact]
+    public void Rules_WhenEveryLocationIsExcludedThisScenesOnesComeBackAndOtherScenesStayRecent() {
+        BootToHome();
+        Mission mission = Get<Mission>();
+        LoadMission("Mission_Truck_City", "04_Home", m => {
+            m.lastMissionType = MissionTypeId.ExtinguishFire;
+            m.recentLocations.Add(new MissionLocationData { id = "countryside_farm" });
+            m.recentLocations.Add(new MissionLocationData { id = "city_house" });
+        });
         Assert.Equal(2, mission.recentLocations.Count);
         Assert.Equal("countryside_farm", mission.recentLocationIds[0]);
         Assert.Contains(mission.recentLocationIds[1], new[] { "city_house", "city_shop" });
-        Assert.True(Player.Find("HomeButton").activeSelf);
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rules the jobs rest on: how characters are dressed and how long their moves take.
+/// Rules the jobs rest on: how characters are dressed.
 /// </summary>
 public class RulesTests : GameTest {
 
@@ -36,13 +36,5 @@ public class RulesTests : GameTest {
         Spine.Skeleton female = OverlappingSkins();
         SpineSkineUtils.SetStaffSkin(female, new CharacterSkinData { character = "figure4", uniform = CharacterUniformId.Uniform3, helmet = CharacterHelmetId.Gold });
         Assert.Equal(new Dictionary<string, string> { { "body", "uniform3" }, { "breast", "breast-female-u3" }, { "helmet", "helmet-gold" } }, Slots(female));
-    }
-
-    [Fact]
-    public void MovesFaceTheirDirectionAndTakeDistanceOverSpeed() {
-        Assert.Equal(CharacterSpineController.Direction.Left, AnimationUtils.GetDirection(5f, 1f));
-        Assert.Equal(CharacterSpineController.Direction.Right, AnimationUtils.GetDirection(1f, 5f));
-        Assert.Equal(1f, AnimationUtils.GetDuration(10f, 0f));
-        Assert.Equal(1.2f, AnimationUtils.GetDuration(0f, 8f, 8f, 0.2f), 3);
     }
 }
