@@ -225,9 +225,7 @@ namespace DG.Tweening {
             }, endValue, duration, DOTween.LerpF);
         }
 
-        public static Tweener DOFade(this Image target, float endValue, float duration) => FadeGraphic(target, endValue, duration);
-
-        internal static Tweener FadeGraphic(Graphic target, float endValue, float duration) {
+        public static Tweener DOFade(this Image target, float endValue, float duration) {
             return DOTween.Make(target, () => target.color.a, a => {
                 var c = target.color;
                 c.a = a;
