@@ -8,14 +8,14 @@ public class PeriscopeMissionDecoration : MonoBehaviour {
 
     private void Start() {
         var localPosition = transform.localPosition;
-        // It starts lowered by yOffset, rises to its authored height, then dips to 2×yOffset below
-        // it. Restart jumps from there back to the raised position.
+        // It starts lowered by yOffset, rises to its authored height, then sinks back to the start,
+        // so each restart goes on from where the loop ended.
         localPosition.y -= yOffset;
         transform.localPosition = localPosition;
         var sequence = DOTween.Sequence();
         sequence.Append(transform.DOLocalMoveY(localPosition.y + yOffset, movementDuration).SetEase(Ease.InOutQuad));
         sequence.AppendInterval(idleDuration);
-        sequence.Append(transform.DOLocalMoveY(localPosition.y - yOffset, movementDuration).SetEase(Ease.InOutQuad));
+        sequence.Append(transform.DOLocalMoveY(localPosition.y, movementDuration).SetEase(Ease.InOutQuad));
         sequence.SetLoops(-1, LoopType.Restart);
     }
 }

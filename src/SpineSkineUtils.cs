@@ -28,7 +28,8 @@ public static class SpineSkineUtils
 		Spine.Skin baseCharacter = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
 
 		// Build up the final skin on top of baseCharacter
-		Spine.Skin mergedSkin = baseCharacter;
+		Spine.Skin mergedSkin = new Spine.Skin(baseCharacter.Name);
+		MergeSkins(baseCharacter, mergedSkin);
 
 
 		// Set Uniform
@@ -71,7 +72,8 @@ public static class SpineSkineUtils
 		Spine.Skin baseCharacter = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
 
 		// Build up the final skin on top of baseCharacter
-		Spine.Skin mergedSkin = baseCharacter;
+		Spine.Skin mergedSkin = new Spine.Skin(baseCharacter.Name);
+		MergeSkins(baseCharacter, mergedSkin);
 
 
 		// Set Uniform
@@ -105,7 +107,8 @@ public static class SpineSkineUtils
 		Spine.Skin baseCharacter = skeleton.data.FindSkin(data.character);
 
 		// Build up the final skin on top of baseCharacter
-		Spine.Skin mergedSkin = baseCharacter;
+		Spine.Skin mergedSkin = new Spine.Skin(baseCharacter.Name);
+		MergeSkins(baseCharacter, mergedSkin);
 
 		// Set uniform
 		Spine.Skin uniformSkin = skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -134,7 +137,8 @@ public static class SpineSkineUtils
 		Spine.Skin baseCharacter = skeletonAnimation.skeleton.data.FindSkin(baseSkinId);
 
 		// Build up the final skin on top of baseCharacter
-		Spine.Skin mergedSkin = baseCharacter;
+		Spine.Skin mergedSkin = new Spine.Skin(baseCharacter.Name);
+		MergeSkins(baseCharacter, mergedSkin);
 
 		// Set Uniform
 		Spine.Skin uniformSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));
@@ -158,7 +162,8 @@ public static class SpineSkineUtils
 		Spine.Skin baseCharacter = skeletonAnimation.skeleton.data.FindSkin(GetBossSkin(data.region));
 		
 		// Build up the final skin on top of baseCharacter
-		Spine.Skin mergedSkin = baseCharacter;
+		Spine.Skin mergedSkin = new Spine.Skin(baseCharacter.Name);
+		MergeSkins(baseCharacter, mergedSkin);
 		
 		// Set Uniform
 		Spine.Skin uniformSkin = skeletonAnimation.skeleton.data.FindSkin(GetUniformId(data.uniform));

@@ -158,6 +158,14 @@ public class MissionTests : GameTest {
 
         // The hills lag behind the camera by their follow factor.
         Assert.Equal(-30f + 0.7f * Camera.main.transform.position.x, Player.Find("Hills").transform.position.x, 2);
+
+        // The periscope's loop ends where it began: lowered by its offset.
+        PeriscopeMissionDecoration periscope = new GameObject("Periscope").AddComponent<PeriscopeMissionDecoration>();
+        periscope.yOffset = 1f;
+        periscope.movementDuration = 1f;
+        periscope.idleDuration = 1f;
+        Engine.Run(2.95f);
+        Assert.Equal(-1f, periscope.transform.localPosition.y, 1);
     }
 
     [Fact]

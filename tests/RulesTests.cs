@@ -36,5 +36,9 @@ public class RulesTests : GameTest {
         Spine.Skeleton female = OverlappingSkins();
         SpineSkineUtils.SetStaffSkin(female, new CharacterSkinData { character = "figure4", uniform = CharacterUniformId.Uniform3, helmet = CharacterHelmetId.Gold });
         Assert.Equal(new Dictionary<string, string> { { "body", "uniform3" }, { "breast", "breast-female-u3" }, { "helmet", "helmet-gold" } }, Slots(female));
+
+        // Skeletons of one asset share its skins: dressing another figure2 leaves the first as it was.
+        SpineSkineUtils.SetStaffSkin(new Spine.Skeleton(male.data), new CharacterSkinData { character = "figure2", uniform = CharacterUniformId.Uniform3, helmet = CharacterHelmetId.Gold });
+        Assert.Equal("helmet-u3", Slots(male)["helmet"]);
     }
 }
