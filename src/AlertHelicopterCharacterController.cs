@@ -47,12 +47,12 @@ public class AlertHelicopterCharacterController : AlertVehicleCharacterControlle
                 SetEase(Ease.Linear));
             effectiveEndPositionUntilNow = jumpToPos;
         }
+        startPosition = effectiveEndPositionUntilNow;
 
         if (climbEnd != null) {
             Vector3 climbEndPos = climbEnd.transform.position;
 
-            // Only a climb moves the start of the final run; after a jump alone it is still
-            // measured from the original position.
+            // The final run starts where the last step ended: the climb's end when there is one.
             startPosition = climbEndPos;
 
             sequence.AppendCallback(() => {

@@ -157,6 +157,7 @@ public class CameraControllerHouseView : View {
 		if(duration > 0) {
 			// Kills running tweens so an earlier pan or zoom can't fight the new one.
 			mainCamera.DOKill();
+			mainCamera.transform.DOKill();
 			mainCamera.transform.DOMove(node.transform.position, duration).SetEase(Ease.InOutCubic);
 			mainCamera.DOOrthoSize(node.cameraSize * _scaleToWidth.cameraSizeScaleFactor, duration).SetEase(Ease.InOutCubic);
 		} else {

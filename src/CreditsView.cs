@@ -291,8 +291,7 @@ public class CreditsView : View {
         bigGuy.skeletonAnimation.state.SetAnimation(0, "run", true);
         sequence.Append(bigGuy.skeletonAnimation.transform.DOMove(leftPosition.transform.position, AnimationUtils.GetDuration(halfLeftPosition.x, leftPosition.x, 5,0.2f)).SetEase(Ease.Linear));
         sequence.AppendCallback(()=> {
-            // Unlike the other outros, this leaves bigGuy active after it leaves the screen.
-            bigGuy.skeletonAnimation.gameObject.SetActive(true);
+            bigGuy.skeletonAnimation.gameObject.SetActive(false);
             OnSequenceComplete();
         });
     }

@@ -29,12 +29,11 @@ public class FireMissionCharacterController : MonoBehaviour
 
     public void SetUpCharacters(List<CharacterSkinData> skinData)
     {
-        // Clears the staff from an earlier setup. Destroy removes only the controller component,
-        // and the object itself is just deactivated.
+        // Clears the staff from an earlier setup: each clone is hidden at once and destroyed.
         foreach (var staffController in _staff)
         {
             staffController.gameObject.SetActive(false);
-            Destroy(staffController);
+            Destroy(staffController.gameObject);
         }
         _staff.Clear();
 

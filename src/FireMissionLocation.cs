@@ -43,9 +43,9 @@ public class FireMissionLocation : MissionLocation
 
         ListExtensions.Shuffle(i);
 
-        // The int Range excludes the maximum, so with the defaults 2..4 fires burn, never 5. It
-        // also assumes amountFiresActiveMin is no larger than fires.Length, or GetRange fails.
-        var amountFires = Random.Range(amountFiresActiveMin, System.Math.Min(amountFiresActiveMax, fires.Length));
+        // The int Range excludes its upper bound, hence the + 1: with the defaults 2..5 fires burn.
+        // It assumes amountFiresActiveMin is no larger than fires.Length, or GetRange fails.
+        var amountFires = Random.Range(amountFiresActiveMin, System.Math.Min(amountFiresActiveMax, fires.Length) + 1);
         i = i.GetRange(0, amountFires);
 
         for (int j = 0; j < fires.Length; j++)

@@ -35,6 +35,9 @@ public class FoxIntroView : View {
 	}
 
 	void LoadHome() {
+		if(gameIntroLoading.allowSceneActivation) {
+			return;
+		}
 		gameIntroLoading.allowSceneActivation = true;
 		StartCoroutine(CheckProgress());
 	}

@@ -21,8 +21,8 @@ public class GameIntroView : View {
     }
 
     /// <summary>
-    /// A skip before the timer fires, and the timer later, both call LoadHome, which starts a
-    /// second CheckProgress.
+    /// A skip before the timer fires, and the timer later, both call LoadHome; only the first
+    /// releases activation and starts CheckProgress.
     /// </summary>
     public void OnSkipClick() {
         LoadHome();
@@ -34,6 +34,9 @@ public class GameIntroView : View {
     }
 
     void LoadHome() {
+        if(homeLoading.allowSceneActivation) {
+            return;
+        }
         homeLoading.allowSceneActivation = true;
         StartCoroutine(CheckProgress());
     }

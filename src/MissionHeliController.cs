@@ -63,9 +63,9 @@ public class MissionHeliController : MonoBehaviour {
 
     private void Start() {
         var hooverPosition = hooverContainer.transform.localPosition;
-        // hooverPosition is computed but never assigned back. The yoyo tween runs from the current
-        // local y to +hooverDistance/2.
+        // The hover starts lowered by half its distance and yoyos to +hooverDistance/2.
         hooverPosition.y = -0.5f * hooverDistance;
+        hooverContainer.transform.localPosition = hooverPosition;
 
         _hoverSequence = DOTween.Sequence();
         _hoverSequence.Append(hooverContainer.transform.DOLocalMoveY(0.5f * hooverDistance, CHANGE_SPEED_DURATION).SetEase(Ease.InOutSine));
