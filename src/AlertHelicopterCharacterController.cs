@@ -70,10 +70,10 @@ public class AlertHelicopterCharacterController : AlertVehicleCharacterControlle
             spineCharacterController.SetState(CharacterSpineController.State.Run, CharacterSpineController.Direction.Left);
         });
 
-        Vector3 truckSeatPos = helicopterPosition.transform.position;
+        Vector3 helicopterPos = helicopterPosition.transform.position;
 
-        sequence.Append(characterContainer.transform.DOMove(truckSeatPos,
-                AnimationUtils.GetDuration(startPosition.x, truckSeatPos.x, RUNNING_SPEED)).
+        sequence.Append(characterContainer.transform.DOMove(helicopterPos,
+                AnimationUtils.GetDuration(startPosition.x, helicopterPos.x, RUNNING_SPEED)).
             SetEase(Ease.Linear));
 
         sequence.AppendCallback(() => {

@@ -7,15 +7,15 @@ public class CheckFramework : MonoBehaviour {
 	/// always starts from it.
 	/// </summary>
 	void Awake() {
-		bool flag = false;
+		bool initLoaded = false;
 		for (int i = 0; i < SceneManager.sceneCount; i++) {
-			Scene sceneAt = SceneManager.GetSceneAt(i);
-			if (sceneAt.name == "01_Init") {
-				flag = true;
+			Scene scene = SceneManager.GetSceneAt(i);
+			if (scene.name == "01_Init") {
+				initLoaded = true;
 				break;
 			}
 		}
-		if (!flag) {
+		if (!initLoaded) {
 			SceneManager.LoadScene("01_Init", LoadSceneMode.Single);
 			return;
 		}

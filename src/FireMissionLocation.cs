@@ -35,23 +35,23 @@ public class FireMissionLocation : MissionLocation
         characters.fireMissionLocation = this;
         
         _activeFires.Clear();
-        var i = new List<int>();
+        var fireIndices = new List<int>();
         for (int j = 0; j < fires.Length; j++)
         {
-            i.Add(j);
+            fireIndices.Add(j);
         }
 
-        ListExtensions.Shuffle(i);
+        ListExtensions.Shuffle(fireIndices);
 
         // The int Range excludes its upper bound, hence the + 1: with the defaults 2..5 fires burn.
         // It assumes amountFiresActiveMin is no larger than fires.Length, or GetRange fails.
         var amountFires = Random.Range(amountFiresActiveMin, System.Math.Min(amountFiresActiveMax, fires.Length) + 1);
-        i = i.GetRange(0, amountFires);
+        fireIndices = fireIndices.GetRange(0, amountFires);
 
         for (int j = 0; j < fires.Length; j++)
         {
             var locationFire = fires[j];
-            var containsIndex = i.Contains(j);
+            var containsIndex = fireIndices.Contains(j);
             if (containsIndex)
             {
                 _activeFires.Add(locationFire);

@@ -32,10 +32,10 @@ public class FireMissionStaffController : MonoBehaviour
         characterContainer.SetActive(true);
 
         var startPosition = truckStartPosition.transform.position;
-        var truckGroundPositionPosition = truckGroundPosition.transform.position;
-        var truckBackPositionPosition = truckBackPosition.transform.position;
-        var truckCornerPositionPosition = truckCornerPosition.transform.position;
-        var truckLadderBasketPositionPosition = truckLadderBasketPosition.transform.position;
+        var truckGroundPos = truckGroundPosition.transform.position;
+        var truckBackPos = truckBackPosition.transform.position;
+        var truckCornerPos = truckCornerPosition.transform.position;
+        var truckLadderBasketPos = truckLadderBasketPosition.transform.position;
 
         characterContainer.transform.position = startPosition;
         // Jumping down from the truck start uses StandMask for the short 0.2 second drop before
@@ -44,27 +44,27 @@ public class FireMissionStaffController : MonoBehaviour
 
         var sequence = DOTween.Sequence();
         sequence.Append(characterContainer.transform
-            .DOMove(truckGroundPositionPosition, 0.2f)
+            .DOMove(truckGroundPos, 0.2f)
             .SetEase(Ease.InOutCirc));
         sequence.AppendCallback(GetSetSpineStateCallback(
             CharacterSpineController.State.Run,
-            AnimationUtils.GetDirection(truckGroundPositionPosition.x, truckBackPositionPosition.x)));
+            AnimationUtils.GetDirection(truckGroundPos.x, truckBackPos.x)));
         // Moves to the back position, but the duration is measured to the corner x.
         sequence.Append(characterContainer.transform
-            .DOMove(truckBackPositionPosition, AnimationUtils.GetDuration(
-                characterContainer.transform.position.x, truckCornerPositionPosition.x, 10f, 0.2f))
+            .DOMove(truckBackPos, AnimationUtils.GetDuration(
+                characterContainer.transform.position.x, truckCornerPos.x, 10f, 0.2f))
             .SetEase(Ease.Linear));
         sequence.AppendCallback(GetSetSpineStateCallback(
             CharacterSpineController.State.Climb,
             CharacterSpineController.Direction.Left));
         sequence.Append(characterContainer.transform
-            .DOMove(truckCornerPositionPosition, 1f)
+            .DOMove(truckCornerPos, 1f)
             .SetEase(Ease.Linear));
         sequence.AppendCallback(GetSetSpineStateCallback(
             CharacterSpineController.State.Walk,
             CharacterSpineController.Direction.Left));
         sequence.Append(characterContainer.transform
-            .DOMove(truckLadderBasketPositionPosition, 2f)
+            .DOMove(truckLadderBasketPos, 2f)
             .SetEase(Ease.Linear));
         sequence.AppendCallback(GetSetSpineStateCallback(
             CharacterSpineController.State.ShootWater,
@@ -83,23 +83,23 @@ public class FireMissionStaffController : MonoBehaviour
         characterContainer.SetActive(true);
         
         var startPosition = truckStartPosition.transform.position;
-        var truckGroundPositionPosition = truckGroundPosition.transform.position;
+        var truckGroundPos = truckGroundPosition.transform.position;
         
-        var doorPositionPosition = doorPosition.transform.position;
+        var doorPos = doorPosition.transform.position;
 
         characterContainer.transform.position = startPosition;
         spineCharacterController.SetState(CharacterSpineController.State.StandMask, CharacterSpineController.Direction.Left);
 
         var sequence = DOTween.Sequence();
         sequence.Append(characterContainer.transform
-            .DOMove(truckGroundPositionPosition, 0.2f)
+            .DOMove(truckGroundPos, 0.2f)
             .SetEase(Ease.InOutCirc));
         sequence.AppendCallback(GetSetSpineStateCallback(
             CharacterSpineController.State.RunMask,
-            AnimationUtils.GetDirection(truckGroundPositionPosition.x, doorPositionPosition.x)));
+            AnimationUtils.GetDirection(truckGroundPos.x, doorPos.x)));
         sequence.Append(characterContainer.transform
-            .DOMove(doorPositionPosition, AnimationUtils.GetDuration(
-                characterContainer.transform.position.x, doorPositionPosition.x, 10f, 0.2f))
+            .DOMove(doorPos, AnimationUtils.GetDuration(
+                characterContainer.transform.position.x, doorPos.x, 10f, 0.2f))
             .SetEase(Ease.Linear));
         // The container is hidden at the door so the character looks as if it went inside.
         // LeaveHouseAndCelebrate shows it again.

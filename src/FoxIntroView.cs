@@ -8,15 +8,15 @@ using UnityEngine.SceneManagement;
 public class FoxIntroView : View {
 	public GameObject dummyText;
 
-	AsyncOperation gameIntroLoading;
+	AsyncOperation homeLoading;
 	
 	protected override void Start() {
         base.Start();
 
 		// Home starts loading at once but is held before activation, so it can switch in without
 		// waiting for the load after the logo.
-		gameIntroLoading = SceneManager.LoadSceneAsync("04_Home", LoadSceneMode.Additive);
-		gameIntroLoading.allowSceneActivation = false;
+		homeLoading = SceneManager.LoadSceneAsync("04_Home", LoadSceneMode.Additive);
+		homeLoading.allowSceneActivation = false;
 
 		dummyText.SetActive(false);
 		// The movie call comes before LoadHome, so Home activates only once playback has returned.
@@ -35,17 +35,17 @@ public class FoxIntroView : View {
 	}
 
 	void LoadHome() {
-		if(gameIntroLoading.allowSceneActivation) {
+		if(homeLoading.allowSceneActivation) {
 			return;
 		}
-		gameIntroLoading.allowSceneActivation = true;
+		homeLoading.allowSceneActivation = true;
 		StartCoroutine(CheckProgress());
 	}
 
 	IEnumerator CheckProgress() {
 		// Waits for progress to reach 0.98 before unloading this scene, so a scene is always
 		// showing.
-		while(gameIntroLoading.progress < 0.98f) {
+		while(homeLoading.progress < 0.98f) {
 			yield return new WaitForEndOfFrame();
 		}
 		

@@ -8,7 +8,7 @@ public class ParallaxScrollingPlane : MonoBehaviour {
     public float followFactor;
 
     private float _xStart;
-    private float _x0;
+    private float _rootXStart;
 
     /// <summary>
     /// The start x is captured in Awake, before Init, so the offsets are relative to where the
@@ -19,12 +19,12 @@ public class ParallaxScrollingPlane : MonoBehaviour {
     }
 
     public void Init(float x) {
-        _x0 = x;
+        _rootXStart = x;
     }
 
     public void OnPositionUpdated(float x) {
         var position = transform.position;
-        position.x = _xStart + (x - _x0) * followFactor;
+        position.x = _xStart + (x - _rootXStart) * followFactor;
         transform.position = position;
     }
 }

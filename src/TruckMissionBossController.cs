@@ -41,17 +41,17 @@ public class TruckMissionBossController : MonoBehaviour
 
         var sequence = DOTween.Sequence();
 
-        var finalPositionPosition = finalPosition.transform.position;
+        var finalPos = finalPosition.transform.position;
 
         spineCharacterController.SetState(
             CharacterSpineController.State.Run,
-            AnimationUtils.GetDirection(characterContainer.transform.position.x, finalPositionPosition.x));
+            AnimationUtils.GetDirection(characterContainer.transform.position.x, finalPos.x));
 
         // The duration scales with the horizontal distance, using the arguments 10 and 0.2 passed
         // to AnimationUtils.GetDuration.
         sequence.Append(characterContainer.transform.DOMove(
-                finalPositionPosition,
-                AnimationUtils.GetDuration(characterContainer.transform.position.x, finalPositionPosition.x, 10f, 0.2f))
+                finalPos,
+                AnimationUtils.GetDuration(characterContainer.transform.position.x, finalPos.x, 10f, 0.2f))
             .SetEase(Ease.Linear));
         sequence.AppendCallback(ShoutInMegaphone);
     }
@@ -81,7 +81,7 @@ public class TruckMissionBossController : MonoBehaviour
             var megaphoneAnimation = RandomUtils.TrueOrFalse() ? "megaphone-yell" : "megaphone-growl";
             // The looping scream is stopped when this yell's animation completes, which keeps the
             // sound in step with the mouth.
-            skeletonAnimation.state.SetAnimation(SPINE_DEFAULT_TRACK, megaphoneAnimation, false).Complete += (ta) =>
+            skeletonAnimation.state.SetAnimation(SPINE_DEFAULT_TRACK, megaphoneAnimation, false).Complete += (entry) =>
             {
                 Singleton.Get<AudioService>().StopLoop(AudioId.BossScreaming);
             };
