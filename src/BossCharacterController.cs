@@ -113,7 +113,6 @@ public class BossCharacterController : MonoBehaviour {
 		}
 
 		var sequence = DOTween.Sequence();
-		var currentPosition = characterContainer.transform.position;
 		sequence.AppendCallback(() => {
 			skeletonAnimation.state.SetAnimation(SPINE_DEFAULT_TRACK, "sit-hop-off", false);
 		});
@@ -193,7 +192,6 @@ public class BossCharacterController : MonoBehaviour {
 
 		Sequence sequence = DOTween.Sequence();
 
-		var currentPosition = characterContainer.transform.position;
 		var jumpOffPos = jumpOff.transform.position;
 
 		spineCharacterController.SetState(

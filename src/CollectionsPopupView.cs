@@ -39,7 +39,7 @@ public class CollectionsPopupView : View
     public GameObject main;
     public GameObject levelUpCharacterShine;
     public List<SpecialCharacterContainer> specialCharacters;
-    int _currentRoomId;
+    int _currentRoomIndex;
     List<string> _rooms  = new List<string>();
 
     [Inject]
@@ -78,19 +78,19 @@ public class CollectionsPopupView : View
         content.SetActive(true);
         staffGuy.Skeleton.flipX = true;
 		ClearItems();
-        _currentRoomId = 0;
+        _currentRoomIndex = 0;
 
         if (highlightItem)
         {
             // IndexOf gives -1 when the item's room is not in the list, and indexing the list with
             // it then throws.
-            _currentRoomId = _rooms.IndexOf(hiddenObjects.currentItem.roomId);
+            _currentRoomIndex = _rooms.IndexOf(hiddenObjects.currentItem.roomId);
             InitContent(hiddenObjects.currentItem.id);
         }
         else
         {
             // A plain open starts on the first room in the list.
-            _currentRoomId = 0;
+            _currentRoomIndex = 0;
             InitContent(string.Empty);
         }
     }
@@ -98,9 +98,9 @@ public class CollectionsPopupView : View
     public void OnArrowLeft()
     {
         Singleton.Get<AudioService>().PlayEffect(AudioId.UIButtonClickedStandard);
-        _currentRoomId--;
+        _currentRoomIndex--;
         // Wraps to the last room; with three rooms, index 0 goes to 2.
-        _currentRoomId = _currentRoomId == -1 ? _rooms.Count - 1 : _currentRoomId;
+        _currentRoomIndex = _currentRoomIndex == -1 ? _rooms.Count - 1 : _currentRoomIndex;
         AnimateAndUpdate(false);
     }
 
@@ -108,10 +108,10 @@ public class CollectionsPopupView : View
     public void OnArrowRight()
     {
         Singleton.Get<AudioService>().PlayEffect(AudioId.UIButtonClickedStandard);
-        _currentRoomId++;
+        _currentRoomIndex++;
         // Wraps to the first room; with three rooms, index 2 goes to 0. An empty room list divides
         // by zero here.
-        _currentRoomId = _currentRoomId % _rooms.Count;
+        _currentRoomIndex = _currentRoomIndex % _rooms.Count;
         AnimateAndUpdate(true);
     }
 
@@ -168,7 +168,7 @@ public class CollectionsPopupView : View
 	private void InitContent(string highlightItem = "")
 	{
         // Set up room
-        string roomId = _rooms[_currentRoomId];
+        string roomId = _rooms[_currentRoomIndex];
         SetupCharacterSkin(roomId);
         ShowIdleAnimation();
         levelUpCharacterShine.SetActive(false);
@@ -217,13 +217,13 @@ public class CollectionsPopupView : View
 
         // A room with exactly one special character shows that object instead of the Spine
         // character.
-        List<SpecialCharacterContainer> special = specialCharacters.FindAll(obj => obj.id == roomId.ToString());
+        List<SpecialCharacterContainer> special = specialCharacters.FindAll(obj => obj.id == roomId);
         if(special.Count == 1)
         {
             staffGuy.gameObject.SetActive(false);
             foreach (var obj in specialCharacters)
             {
-                obj.gameObject.SetActive(obj.id == roomId.ToString());
+                obj.gameObject.SetActive(obj.id == roomId);
             }
         }
         else
@@ -234,7 +234,7 @@ public class CollectionsPopupView : View
             CharacterHelmetId helmetId = CharacterHelmetId.Default;
             // A helmet is read only when exactly one saved collection matches the room; otherwise
             // the default helmet is used.
-            List<UserState.Collection> finds = userState.collections.FindAll(obj => obj.id == roomId.ToString());
+            List<UserState.Collection> finds = userState.collections.FindAll(obj => obj.id == roomId);
             if(finds.Count == 1)
             {
                 helmetId = finds[0].GetHelmetId();
@@ -271,7 +271,7 @@ public class CollectionsPopupView : View
 
     private bool isCollectionComplete(int badgeState, int activeItems)
     {
-        return (Badge)badgeState > 0 && activeItems == 0;
+        return (Badge)badgeState > Badge.None && activeItems == 0;
     }
 
     private void SetBadge(int badgeState)
@@ -327,7 +327,7 @@ public class CollectionsPopupView : View
     IEnumerator HighlightAllItems()
     {
         ClearItems();
-        string roomId = _rooms[_currentRoomId];
+        string roomId = _rooms[_currentRoomIndex];
         int badgeState = userState.GetCollectionUpgradeLevel(roomId);
         
         GameObject targetBadgeImage = null;

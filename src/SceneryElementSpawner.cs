@@ -22,7 +22,7 @@ public class SceneryElementSpawner : MonoBehaviour {
 
     private void Update() {
         float cameraX = transform.InverseTransformPoint(viewCamera.transform.position).x;
-        float reach = viewCamera.orthographicSize * Screen.width / (float)Screen.height + margin;
+        float reach = viewCamera.orthographicSize * Screen.width / Screen.height + margin;
 
         while (!_finished && cameraX - _edge < reach) {
             var prefab = prefabs[Random.Range(0, prefabs.Length)];
