@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 3: the album (CollectionsPopupView) and the hidden objects that fill it.
+/// The album (CollectionsPopupView) and the hidden objects that fill it.
 /// </summary>
 public class AlbumTests : GameTest {
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 11: the credits roll, opened over the running game as the settings screen opens it.
+/// The credits roll, opened over the running game as the settings screen opens it.
 /// </summary>
 public class CreditsTests : GameTest {
 

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 13: the debug screen over the running game.
+/// The debug screen over the running game.
 /// </summary>
 public class DebugTests : GameTest {
 

@@ -7,7 +7,7 @@ using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
-/// Job 14: the rules of the public helpers, one test per helper.
+/// The rules of the public helpers, one test per helper.
 /// </summary>
 public class HelperRulesTests : GameTest {
 

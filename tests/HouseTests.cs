@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 5 (camera), 6 (staff and cats) and 7 (the alert) in 05_House.
+/// The camera, the staff and cats, and the alert in 05_House.
 /// </summary>
 public class HouseTests : GameTest {
 

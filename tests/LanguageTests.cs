@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 12: the device's language picks the texts, the alarm sound and the uniform.
+/// The device's language picks the texts, the alarm sound and the uniform.
 /// </summary>
 public class LanguageTests : GameTest {
 

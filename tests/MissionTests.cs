@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 8, 9 and 10: the truck fire mission, the heli fire mission and the mission scenery.
+// The truck fire mission, the heli fire mission and the mission scenery.
 public class MissionTests : GameTest {
 
     private bool finished;
@@ -29,7 +29,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Job8_TruckMission_DrivesPutsOutTheFiresAndGoesHome() {
+    public void TruckMissionDrivesPutsOutTheFiresAndGoesHome() {
         BootToHome();
         Mission mission = Get<Mission>();
         LoadMission("Mission_Truck_City", "04_Home", m => m.recentLocations.Add(new MissionLocationData { id = "city_house" }));
@@ -74,7 +74,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Rules_WhenEveryLocationIsExcludedThisScenesOnesComeBackAndOtherScenesStayRecent() {
+    public void WhenEveryLocationIsExcludedThisScenesOnesComeBackAndOtherScenesStayRecent() {
         BootToHome();
         Mission mission = Get<Mission>();
         LoadMission("Mission_Truck_City", "04_Home", m => {
@@ -88,7 +88,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Job9_HeliMission_FliesFastWhileTouchedAndPutsOutTheFires() {
+    public void HeliMissionFliesFastWhileTouchedAndPutsOutTheFires() {
         BootToHouse();
         LoadMission("Mission_Heli_Countryside", "05_House", m => m.lastMissionType = MissionTypeId.HeliFireFighting);
         Assert.Equal("countryside_forest", Get<Mission>().recentLocationIds.Single());
@@ -134,7 +134,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Job10_Scenery_SplineMeshesAndTheSpawnerFinishingWithTheLocation() {
+    public void ScenerySplineMeshesAndTheSpawnerFinishingWithTheLocation() {
         BootToHome();
         MissionView view = LoadMission("Mission_Truck_City", "04_Home");
         SceneryElementSpawner spawner = view.mainSpawner;
@@ -169,7 +169,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Rules_SetProgressSplitsOverTheFiresAndMovesToTheNearestUnfinished() {
+    public void SetProgressSplitsOverTheFiresAndMovesToTheNearestUnfinished() {
         HoseController hose = new GameObject("Hose").AddComponent<HoseController>();
         hose.follower = new GameObject("Follower").AddComponent<TouchFollower>();
         var fires = new LocationFireView[3];
@@ -203,7 +203,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Rules_MissionDurationPerType() {
+    public void MissionDurationPerType() {
         MissionMediator mediator = new GameObject("Mission").AddComponent<MissionMediator>();
         mediator.configuration = new Configuration();
         Configuration.Mission config = mediator.configuration.mission;
@@ -218,7 +218,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Rules_HoseDefaultWaterKeepsItsSpeedAndAngle() {
+    public void HoseDefaultWaterKeepsItsSpeedAndAngle() {
         BootToHome();
         LoadMission("Mission_Truck_City", "04_Home");
         HoseController hose = Player.Find<HoseController>("Hose");
@@ -236,7 +236,7 @@ public class MissionTests : GameTest {
     }
 
     [Fact]
-    public void Rules_BoatBossPaddlesInAndCelebrates() {
+    public void BoatBossPaddlesInAndCelebrates() {
         GameObject container = new GameObject("BossCharacter");
         SkeletonAnimation skeleton = container.AddComponent<SkeletonAnimation>();
         skeleton.skeletonDataAsset = Scenes.Skeleton("boss");

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rules the jobs rest on: how characters are dressed.
+/// Rules the game rests on: how characters are dressed.
 /// </summary>
 public class RulesTests : GameTest {
 

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 4: the shop popup, purchases and the fake buy button.
+/// The shop popup, purchases and the fake buy button.
 /// </summary>
 public class ShopTests : GameTest {
 

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 1 (boot) and job 2 (Home), through the game's own start in 01_Init.
+/// Boot and Home, through the game's own start in 01_Init.
 /// </summary>
 public class StartTests : GameTest {
 
